@@ -448,7 +448,7 @@ public class Total_gameControl : MonoBehaviour
                             if (finalTalked[3] == 1)
                             {
                                 spacebg.currentSpace++;
-                                spacebg.changeBG(spacebg.currentSpace);
+                                spacebg.changeBG(spacebg.currentSpace + 16);
                             }
                         }
                         return nameis;
@@ -964,7 +964,7 @@ public class Total_gameControl : MonoBehaviour
 
     void renewGame(bool showit = true)
     {
-        changeLang(textDatas.lang);
+        changeLang(textDatas.savedInfo.lang);
         foreach (obj_cells c in cells)
         {
             if (c)

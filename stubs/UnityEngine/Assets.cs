@@ -1,0 +1,102 @@
+// Stand-in for Unity: assets, renderers, audio, the camera, IMGUI drawing and the Header attribute.
+using System;
+
+namespace UnityEngine
+{
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+
+        public string text { get; }
+    }
+
+    public class AudioClip : Object
+    {
+        public AudioClip(string name) { this.name = name; }
+    }
+
+    public class Texture : Object { }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { }
+    }
+
+    public class Font : Object
+    {
+        public Font(string name) { this.name = name; }
+    }
+
+    public class Canvas : Behaviour { }
+
+    public class SpriteRenderer : Component
+    {
+        public bool flipX { get; set; }
+    }
+
+    // No sound is made; only the playing state is kept.
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip { get; set; }
+        public bool loop { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool isPlaying { get; private set; }
+
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void Pause() => isPlaying = false;
+        public void UnPause() => isPlaying = true;
+    }
+
+    // An orthographic camera looking at a 1920 x 1080 screen centred on its position.
+    public class Camera : Behaviour
+    {
+        public float orthographicSize { get; set; } = 6f;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in PlayerLoop.objects)
+                {
+                    if (go.destroyed || go.tag != "MainCamera" || !go.activeInHierarchy) continue;
+                    Camera cam = go.GetComponent<Camera>();
+                    if (cam != null) return cam;
+                }
+                return null;
+            }
+        }
+
+        private float WorldHeight => 2f * orthographicSize;
+        private float WorldWidth => WorldHeight * Screen.width / Screen.height;
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x / Screen.width - 0.5f) * WorldWidth,
+                               c.y + (p.y / Screen.height - 0.5f) * WorldHeight,
+                               c.z + p.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return new Vector3((p.x - c.x) / WorldWidth * Screen.width + Screen.width / 2f,
+                               (p.y - c.y) / WorldHeight * Screen.height + Screen.height / 2f,
+                               p.z - c.z);
+        }
+    }
+
+    public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+
+    public static class GUI
+    {
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class HeaderAttribute : Attribute
+    {
+        public HeaderAttribute(string header) { }
+    }
+}
