@@ -449,7 +449,7 @@ public class GameScene
         PlayerLoop.Run(Settle);
     }
 
-    /// <summary>What the camera shows: key mode, the alien, texts and playing animators in view.</summary>
+    /// <summary>What the camera shows: key mode, the alien, texts and animations in view (held ones past their first frame).</summary>
     public string Screen()
     {
         Camera cam = Camera.main;
@@ -467,8 +467,8 @@ public class GameScene
             if (t != null && !string.IsNullOrEmpty(t.text))
                 sb.AppendLine("  text " + o.name + " [" + t.color + "] " + t.text.Replace("\r", "").Replace("\n", " / "));
             Animator an = o.GetComponent<Animator>();
-            if (an != null && an.speed != 0 && an.stateName != null)
-                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  anim {0} {1} {2:0.00}", o.name, an.stateName, an.normalizedTime));
+            if (an != null && an.stateName != null && (an.speed != 0 || an.normalizedTime > 0))
+                sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  anim {0} {1} {2:0.00}{3}", o.name, an.stateName, an.normalizedTime, an.speed == 0 ? " held" : ""));
         }
         return sb.ToString();
     }
