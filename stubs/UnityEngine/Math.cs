@@ -78,15 +78,10 @@ namespace UnityEngine
         public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
 
         public static Color red => new Color(1f, 0f, 0f, 1f);
-        public static Color green => new Color(0f, 1f, 0f, 1f);
-        public static Color blue => new Color(0f, 0f, 1f, 1f);
         public static Color white => new Color(1f, 1f, 1f, 1f);
         public static Color black => new Color(0f, 0f, 0f, 1f);
-        public static Color yellow => new Color(1f, 0.92156863f, 0.015686275f, 1f);
         public static Color cyan => new Color(0f, 1f, 1f, 1f);
         public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
 
         public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
         public static bool operator !=(Color x, Color y) => !(x == y);
@@ -99,14 +94,10 @@ namespace UnityEngine
         public override string ToString()
         {
             if (this == red) return "red";
-            if (this == green) return "green";
-            if (this == blue) return "blue";
             if (this == white) return "white";
             if (this == black) return "black";
-            if (this == yellow) return "yellow";
             if (this == cyan) return "cyan";
             if (this == gray) return "gray";
-            if (this == clear) return "clear";
             return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
         }
     }
@@ -133,15 +124,12 @@ namespace UnityEngine
     public static class Mathf
     {
         public static float Abs(float f) => Math.Abs(f);
-        public static float Min(float a, float b) => a < b ? a : b;
-        public static float Max(float a, float b) => a > b ? a : b;
-        public static float Clamp(float value, float min, float max) => value < min ? min : (value > max ? max : value);
 
         // Critically damped spring towards target over about smoothTime seconds, one Time.deltaTime step.
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
         {
             float dt = Time.deltaTime;
-            smoothTime = Max(0.0001f, smoothTime);
+            smoothTime = Math.Max(0.0001f, smoothTime);
             float omega = 2f / smoothTime;
             float k = omega * dt;
             float decay = 1f / (1f + k + 0.48f * k * k + 0.235f * k * k * k);
