@@ -182,7 +182,7 @@ public class GameScene
         Box(Make("closeMouse", null, 900, 500, infoObj.transform), 150, 150);
         GameObject movieObj = Make("moviePlay", null, 0, 0, front.transform);
         var movieClips = new List<AnimationClip> { Clip("standard", 2, (0.15f, "stopAnim", 0), (1, "completedShow", 0)) };
-        foreach (Movie mv in JsonUtility.FromJson<AllMovies>(file("movies.json").text).movies)
+        foreach (Movie mv in JsonUtility.FromJson<AllMovies>(datas.moviesJson.text).movies)
             movieClips.Add(MovieClip(mv));
         Anim(movieObj, movieClips.ToArray());
         frontBG.moviePlay = movieObj.AddComponent<obj_moviePlay>();
@@ -218,7 +218,7 @@ public class GameScene
         Anim(waterObj, Clip("outWater", 2, (0.1f, "playOutSound", 0), (0.8f, "lookback", 0), (0.9f, "animStop", 0)));
         obj_outWater outWater = waterObj.AddComponent<obj_outWater>();
 
-        List<ToolAc> acts = JsonUtility.FromJson<AllActs>(file("actions.json").text).toolactions;
+        List<ToolAc> acts = JsonUtility.FromJson<AllActs>(datas.actsJson.text).toolactions;
         Func<string, int, float, float, obj_tools> tool = (tag, toolid, x, y) =>
         {
             GameObject t = Make(tag, tag, x, y - 2);
