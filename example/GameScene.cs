@@ -126,7 +126,7 @@ public class GameScene
         GameObject shadow = Make("shadow", "shadow", 5000, 5000);
         GameObject alienObj = Make("alien", "alien", 0, F3 - 2);
         alienObj.AddComponent<Rigidbody2D>();
-        Box(alienObj, 1, 2);
+        Box(alienObj, 1, 2).isTrigger = false;
         alienObj.AddComponent<SpriteRenderer>();
         Anim(alienObj,
             Clip("standing", 1, (0.02f, "anim_backNormal", 0), (1, "anim_standLoop", 0)),
@@ -156,7 +156,8 @@ public class GameScene
         Anim(space, Clip("spacebg", 10));
         spacebg = space.AddComponent<obj_spacebg>();
 
-        // The help, cutscene and pass overlay, with its language buttons on the help panel.
+        // The help, cutscene and pass overlay, with its language and close buttons along the top of the
+        // help panel, above the mouse areas that stay on the camera.
         GameObject front = Make("frontBG", null, 2000, 2000);
         front.AddComponent<RectTransform>();
         front.transform.localScale = new Vector3(0.01f, 0.01f, 1);
@@ -178,7 +179,7 @@ public class GameScene
         frontBG.closPic_Img = Make("closePic", null, 900, 500, infoObj.transform).AddComponent<Image>();
         string[] langButtons = { "enMouse", "jpMouse", "cnMouse" };
         for (int i = 0; i < 3; i++)
-            Box(Make(langButtons[i], null, -400 + 300 * i, -400, infoObj.transform), 250, 100);
+            Box(Make(langButtons[i], null, -400 + 300 * i, 500, infoObj.transform), 250, 100);
         Box(Make("closeMouse", null, 900, 500, infoObj.transform), 150, 150);
         GameObject movieObj = Make("moviePlay", null, 0, 0, front.transform);
         var movieClips = new List<AnimationClip> { Clip("standard", 2, (0.15f, "stopAnim", 0), (1, "completedShow", 0)) };
@@ -210,6 +211,7 @@ public class GameScene
         }
 
         GameObject outWindowObj = Make("outWindow", null, 23, F3);
+        outWindowObj.AddComponent<SpriteRenderer>();
         Anim(outWindowObj, Clip("spacestandard", 1), Clip("space_3", 6, (1, "stopPlay", 0)));
         outWindow = outWindowObj.AddComponent<obj_outWindow>();
         outWindow.spaceBG = space.GetComponent<Animator>();
@@ -269,6 +271,9 @@ public class GameScene
         ActiveMenu("lift1", "liftmenu1", ActionMenu, LiftX + 2, F1).clickObj = f1;
         ActiveMenu("fast2", "fastmenu2", ActionMenu, FastX + 2, F2).clickObj = fast2;
         ActiveMenu("fast1", "fastmenu1", ActionMenu, FastX + 2, F1).clickObj = fast1;
+        // The ship's ends: solid walls over the three floors, left of the main lift and right of the fast lift.
+        Box(Make("wallLeft", null, LiftX - 1.5f, F2 - 2), 1, 34).isTrigger = false;
+        Box(Make("wallRight", null, FastX + 4.5f, F2 - 2), 1, 34).isTrigger = false;
 
         // Camera targets: 0 alien, 1 tub, 2 fast lift, 3 and 4 the floors it reaches, 5 to 7 the
         // tools, 8 kitchen, 9 bed, 10 window, 11 the whole ship, 12 the water.

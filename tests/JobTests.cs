@@ -117,6 +117,42 @@ public class JobTests
     }
 
     [Fact]
+    public void MouseAreasWorkOverTheShipsTriggersAndTheAlien()
+    {
+        p.Wake().Do("click leftMouse 1");
+        Assert.True(p.s.alien.transform.position.x < -2);
+        p.WalkTo("controlPanel").Do("click clickMouse");
+        Assert.Equal(Mode.Action, p.mode);
+        Assert.Equal("topmenu", p.s.menu.currentMenu.menu);
+    }
+
+    [Fact]
+    public void TheShipsEndsStopTheAlienOnEveryFloor()
+    {
+        p.Wake();
+        for (int floor = 3; floor >= 1; floor--)
+        {
+            p.Do("left 5");
+            Assert.InRange(p.s.alien.transform.position.x, -9f, -7f);
+            p.Do("right 5");
+            Assert.InRange(p.s.alien.transform.position.x, 25f, 27f);
+            if (floor > 1) p.Ride(floor, floor - 1);
+        }
+        Assert.Equal(-32f, p.s.alien.transform.position.y, 2);
+    }
+
+    [Fact]
+    public void TheCaptiveOutsideWaitsWhileTheWindowIsOutOfView()
+    {
+        p.Wake().Catch(3).WalkTo("tool3menu");
+        p.s.outWindow.setGrilIntoSpace(p.Girl(3));
+        p.Ride(3, 2).Do("wait 10").Ride(2, 3).WalkTo("outWindowMenu").Do("confirm");
+        Assert.Equal("space_3", p.s.outWindow.GetComponent<Animator>().stateName);
+        Assert.Equal(Mode.Talk, p.mode);
+        Assert.StartsWith("endgirlinspace", p.s.menu.currentTalk.talk);
+    }
+
+    [Fact]
     public void MainLiftGoesFromEachFloorToTheOtherTwo()
     {
         p.Wake();

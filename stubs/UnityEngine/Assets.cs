@@ -1,5 +1,6 @@
 // Stand-in for Unity: assets, renderers, audio, the camera, IMGUI drawing and the Header attribute.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -32,6 +33,23 @@ namespace UnityEngine
     public class SpriteRenderer : Component
     {
         public bool flipX { get; set; }
+
+        private bool visible;
+
+        // After the camera has moved: OnBecameVisible / OnBecameInvisible when the position enters or leaves its view.
+        internal static void SendVisibility()
+        {
+            Camera cam = Camera.main;
+            if (cam == null) return;
+            foreach (Component c in new List<Component>(PlayerLoop.components))
+            {
+                if (!(c is SpriteRenderer r) || r.IsDestroyed || !r.gameObject.activeInHierarchy) continue;
+                bool now = cam.InView(r.transform.position);
+                if (now == r.visible) continue;
+                r.visible = now;
+                Messages.Send(r.gameObject, now ? "OnBecameVisible" : "OnBecameInvisible", t => null, false);
+            }
+        }
     }
 
     // No sound is made; only the playing state is kept.
@@ -68,6 +86,12 @@ namespace UnityEngine
 
         private float WorldHeight => 2f * orthographicSize;
         private float WorldWidth => WorldHeight * Screen.width / Screen.height;
+
+        internal bool InView(Vector3 p)
+        {
+            Vector3 c = transform.position;
+            return System.Math.Abs(p.x - c.x) <= WorldWidth / 2f && System.Math.Abs(p.y - c.y) <= orthographicSize;
+        }
 
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {

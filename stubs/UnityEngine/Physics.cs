@@ -1,4 +1,4 @@
-// Stand-in for Unity: 2D rigidbodies that move by velocity, box colliders, trigger messages and point queries.
+// Stand-in for Unity: 2D rigidbodies that move by velocity and stop at solid boxes, box colliders, trigger messages and point queries.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -79,17 +79,26 @@ namespace UnityEngine
 
         internal static void Step()
         {
-            foreach (Component c in new List<Component>(PlayerLoop.components))
-                if (c is Rigidbody2D rb && !rb.IsDestroyed && rb.gameObject.activeInHierarchy)
-                    rb.transform.position += (Vector3)(rb.velocity * Time.fixedDeltaTime);
-
             List<Collider2D> colliders = SceneColliders();
+            foreach (Component c in new List<Component>(PlayerLoop.components))
+            {
+                if (!(c is Rigidbody2D rb) || rb.IsDestroyed || !rb.gameObject.activeInHierarchy) continue;
+                Vector3 step = rb.velocity * Time.fixedDeltaTime;
+                rb.transform.position += step;
+                // A move along x that would push a solid box into another solid box is not made.
+                if (step.x != 0f && Blocked(rb.gameObject, colliders))
+                {
+                    rb.transform.position -= new Vector3(step.x, 0f, 0f);
+                    rb.velocity = new Vector2(0f, rb.velocity.y);
+                }
+            }
+
             var now = new List<(Collider2D a, Collider2D b)>();
             foreach (Collider2D a in colliders)
             {
                 if (a.GetComponent<Rigidbody2D>() == null) continue;
                 foreach (Collider2D b in colliders)
-                    if (!ReferenceEquals(a.gameObject, b.gameObject) && a.Overlaps(b) && !Has(now, a, b))
+                    if (!ReferenceEquals(a.gameObject, b.gameObject) && (a.isTrigger || b.isTrigger) && a.Overlaps(b) && !Has(now, a, b))
                         now.Add((a, b));
             }
             var ended = new List<(Collider2D a, Collider2D b)>();
@@ -103,6 +112,17 @@ namespace UnityEngine
             // Exits are sent before enters, so moving straight from one trigger into the next reads well.
             foreach (var p in ended) Notify("OnTriggerExit2D", p.a, p.b);
             foreach (var p in begun) Notify("OnTriggerEnter2D", p.a, p.b);
+        }
+
+        private static bool Blocked(GameObject go, List<Collider2D> colliders)
+        {
+            foreach (Collider2D a in colliders)
+            {
+                if (a.isTrigger || !ReferenceEquals(a.gameObject, go)) continue;
+                foreach (Collider2D b in colliders)
+                    if (!b.isTrigger && !ReferenceEquals(b.gameObject, go) && a.Overlaps(b)) return true;
+            }
+            return false;
         }
 
         private static void Notify(string message, Collider2D a, Collider2D b)
@@ -119,11 +139,11 @@ namespace UnityEngine
             return hits.ToArray();
         }
 
-        // Only the zero-direction point test is needed: the last-created collider under the origin.
+        // Only the zero-direction point test is needed: the first-created collider under the origin.
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
         {
             Collider2D[] hits = OverlapPointAll(origin);
-            return new RaycastHit2D(hits.Length > 0 ? hits[hits.Length - 1] : null);
+            return new RaycastHit2D(hits.Length > 0 ? hits[0] : null);
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity: the player loop (one 0.02 s frame at a time), coroutines, Time, Debug and Application.
+// Stand-in for Unity: the player loop (one 0.02 s frame at a time), coroutines, visibility messages, Time, Debug and Application.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -81,6 +81,7 @@ namespace UnityEngine
                 if (c is Animator animator && !animator.IsDestroyed && animator.enabled && animator.gameObject.activeInHierarchy)
                     animator.Advance();
             CallEach("LateUpdate");
+            SpriteRenderer.SendVisibility();
 
             // (9) Destroyed objects leave; input edges roll over.
             liveObjects.RemoveAll(go =>
