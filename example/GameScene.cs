@@ -458,13 +458,10 @@ public class GameScene
     public string Screen()
     {
         Camera cam = Camera.main;
-        Vector3 c = cam.transform.position;
-        float h = cam.orthographicSize, w = h * 1920 / 1080;
-        Func<Vector3, bool> inView = p => Math.Abs(p.x - c.x) <= w && Math.Abs(p.y - c.y) <= h;
         var sb = new StringBuilder();
         Vector3 a = alien.transform.position;
         sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "mode {0}  alien ({1:0.00}, {2:0.00})", keys.currentObjType, a.x, a.y));
-        var shown = PlayerLoop.objects.Where(o => o.activeInHierarchy && inView(o.transform.position)).ToList();
+        var shown = PlayerLoop.objects.Where(o => o.activeInHierarchy && cam.InView(o.transform.position)).ToList();
         sb.AppendLine("  buttons " + string.Join(" ", shown.Where(o => o.name.EndsWith("Mouse")).Select(o => o.name)));
         foreach (GameObject o in shown)
         {

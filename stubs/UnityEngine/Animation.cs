@@ -28,7 +28,6 @@ namespace UnityEngine
         private const double Epsilon = 1e-9;
 
         private readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
-        private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private double time;          // normalized time of the current state
         private bool freshPlay;       // the next advance includes events at its start time
         private int playCount;        // bumped by every Play, to notice a Play made by an event
@@ -61,7 +60,8 @@ namespace UnityEngine
 
         public void SetTrigger(string name) => Play(name, 0, 0f);
 
-        public void SetFloat(string name, float value) => floats[name] = value;
+        // No blend trees: the parameter has nothing to drive.
+        public void SetFloat(string name, float value) { }
 
         // Player loop step (7).
         internal void Advance()

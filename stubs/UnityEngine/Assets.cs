@@ -87,7 +87,8 @@ namespace UnityEngine
         private float WorldHeight => 2f * orthographicSize;
         private float WorldWidth => WorldHeight * Screen.width / Screen.height;
 
-        internal bool InView(Vector3 p)
+        // Host side too: whether a world point lies in the camera's view.
+        public bool InView(Vector3 p)
         {
             Vector3 c = transform.position;
             return System.Math.Abs(p.x - c.x) <= WorldWidth / 2f && System.Math.Abs(p.y - c.y) <= orthographicSize;

@@ -24,7 +24,7 @@ namespace UnityEngine
 
         public static void SetMouseButton(int button, bool held)
         {
-            if (button >= 0 && button < mouseHeldNow.Length) mouseHeldNow[button] = held;
+            if (InRange(button)) mouseHeldNow[button] = held;
         }
 
         // Game side.
