@@ -10,6 +10,18 @@ public class Save
     public int lang = 1;
     public List<Girl> allGirls = new List<Girl>();
 }
+/// <summary>
+/// Lets a save file name only the types that a Save holds, so a changed file builds nothing else.
+/// </summary>
+public class SaveBinder : System.Runtime.Serialization.SerializationBinder
+{
+    public override System.Type BindToType(string assemblyName, string typeName)
+    {
+        foreach (System.Type type in new[] { typeof(Save), typeof(Girl), typeof(List<Girl>) })
+            if (type.FullName == typeName) return type;
+        throw new System.Runtime.Serialization.SerializationException("A save holds no " + typeName);
+    }
+}
 //action
 [System.Serializable]
 public class Actions

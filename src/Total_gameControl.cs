@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Cinemachine;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
@@ -928,9 +929,15 @@ public class Total_gameControl : MonoBehaviour
         if (File.Exists(destination))
         {
             BinaryFormatter binaryFormatter = new BinaryFormatter();
-            FileStream file = File.Open(destination, FileMode.Open);
-            Save save = (Save)binaryFormatter.Deserialize(file);
-            file.Close();
+            binaryFormatter.Binder = new SaveBinder();
+            Save save;
+            using (FileStream file = File.Open(destination, FileMode.Open))
+            {
+                // A damaged or older save, or one naming a type that a save doesn't hold, loads
+                // nothing, and the load action ends as usual.
+                try { save = (Save)binaryFormatter.Deserialize(file); }
+                catch (SerializationException) { return; }
+            }
             textDatas.savedInfo.allGirls = save.allGirls;
             textDatas.savedInfo.lang = save.lang;
         }

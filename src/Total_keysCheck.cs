@@ -193,8 +193,9 @@ public class Total_keysCheck : MonoBehaviour
         }
     }
     private void checkActionKeys(){
-        // The axes are cleared every frame, so a direction counts only on the frame it changes.
-        verticalKey = 0; horizontalKey = 0;
+        // The axes and the hovered button are cleared every frame, so a direction counts only on the
+        // frame it changes and a button only while the pointer is over it.
+        verticalKey = 0; horizontalKey = 0; currentSelectBtn = null;
         Collider2D[] ray2Ds = Physics2D.OverlapPointAll(Camera.main.ScreenToWorldPoint(Input.mousePosition));
         if (ray2Ds.Length != 0){
             cursor_current = cursor_normal;

@@ -145,7 +145,7 @@ public class obj_menuUI : MonoBehaviour
 
             default:
                 setClear();
-                break;
+                return;
         }
 
         // The layout methods above update size_h and size_offsetX/Y, so this must run after them.
@@ -594,13 +594,14 @@ public class obj_menuUI : MonoBehaviour
                 string name = talkClips[temp.id];
                 talkAnimator.Play(name, 0, currentPic);
                 talkTitle.GetComponent<Text>().text = temp.name;
-                // Over 30 bytes the text is shrunk with a rich-text size tag. This mutates the
-                // stored Talking, so returning to the line wraps it again.
+                // Over 30 bytes the text is shrunk with a rich-text size tag; the stored Talking
+                // keeps its plain text.
+                string text = temp.text;
                 if (System.Text.Encoding.Default.GetByteCount(temp.text) > 30)
                 {
-                    temp.text = "<size=41>" + temp.text + "</size>";
+                    text = "<size=41>" + temp.text + "</size>";
                 }
-                talkTextArea.GetComponent<Text>().text = temp.text;
+                talkTextArea.GetComponent<Text>().text = text;
                 lastSelect = currentSelect;
             }
             else

@@ -88,10 +88,11 @@ public class obj_moviePlay : MonoBehaviour
         anime.Play(currentMovieName, 0, p);
         anime.speed = 1f;
         // An animation event replays from p; the seventh consecutive loop advances the step.
-        // goNext resets the counter.
+        // goNext resets the counter for the next step.
         if (looptime > 5)
         {
             goNext();
+            return;
         }
         looptime++;
     }

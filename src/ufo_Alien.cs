@@ -47,10 +47,11 @@ public class ufo_Alien : Total_moveObj
     } 
     private void OnTriggerExit2D(Collider2D other) {
         if (other.gameObject.tag == "menu_obj"){
-            // activeObj is the last object entered. It is not set if the alert was already showing
-            // on entry.
-            activeObj.showNoAlert();
-            isOnActiveObj = false;
+            // The object left loses its alert; the alien is off objects only when it is the one he
+            // last took.
+            obj_activeMenu leftObj = other.gameObject.GetComponent<obj_activeMenu>();
+            leftObj.showNoAlert();
+            if (leftObj == activeObj) isOnActiveObj = false;
         }        
         if (other.gameObject.tag == "cells"){
             other.gameObject.GetComponent<obj_cells>().ifOnBecameInvisible();

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -91,6 +92,8 @@ public class JobTests
         p.Do("hover menu03");
         Assert.Equal(2, p.s.menu.currentSelect);
         Assert.Contains("menu03 [red]", p.Screen);
+        p.Do("click leftMouse");
+        Assert.Equal("topmenu", p.s.menu.currentMenu.menu);
         p.Do("cancel", "wait 1");
         Assert.Equal(Mode.Move, p.mode);
         Assert.DoesNotContain("menu01", p.Screen);
@@ -294,6 +297,19 @@ public class JobTests
         p.Pick("controlPanel", 2, 1, 1).Do("wait 4");
         Assert.Equal(new[] { 1, 2 }, p.control.allGirls.Select(g => g.id));
         Assert.Equal("Nana", p.control.cells[2].girlInCell.name);
+        // A damaged slot, or one holding another kind of data, loads nothing and can be saved over.
+        var other = new MemoryStream();
+        new BinaryFormatter().Serialize(other, new Talking());
+        foreach (byte[] bad in new[] { new byte[] { 1, 2, 3 }, other.ToArray() })
+        {
+            File.WriteAllBytes(Path.Combine(Application.dataPath, "sv1.txt"), bad);
+            p.Pick("controlPanel", 2, 1, 0).Do("wait 1");
+            Assert.Equal(Mode.Move, p.mode);
+            Assert.Equal(new[] { 1, 2 }, p.control.allGirls.Select(g => g.id));
+            p.Pick("controlPanel", 2, 0, 0).Do("wait 1");
+            Assert.Equal(Mode.Move, p.mode);
+        }
+        Assert.Empty(UnityEngine.Debug.exceptions);
     }
 
     [Fact]
