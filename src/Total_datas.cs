@@ -201,7 +201,7 @@ public class Total_datas : MonoBehaviour
     /// Reloads every table, so any change made to the loaded talks or captives, such as alreay
     /// flags, is dropped.
     /// </summary>
-    public void setLung(int n = 1)
+    public void setLang(int n = 1)
     {
         lang = n;
         getTextInfo();

@@ -18,7 +18,7 @@ public class Total_gameControl : MonoBehaviour
     {
         lang = n;
         menu.changeFonts(lang);
-        textDatas.setLung(lang);
+        textDatas.setLang(lang);
         frontBG.changeLanBtnColor();
     }
 
@@ -48,7 +48,7 @@ public class Total_gameControl : MonoBehaviour
     string lastMenuName = "";
     obj_menuUI menu;
     obj_elevator elevator;
-    obj_fasterElev fasterElevtor;
+    obj_fasterElev fasterElevator;
     obj_operator girloperator;
     obj_screen girlScreen;
     public CinemachineTargetGroup cameraTargets;
@@ -73,7 +73,7 @@ public class Total_gameControl : MonoBehaviour
         textDatas = GameObject.FindGameObjectWithTag("datasOn").GetComponent<Total_datas>();
         keyCheck = GameObject.FindGameObjectWithTag("keyChecks").GetComponent<Total_keysCheck>();
         elevator = GameObject.FindGameObjectWithTag("elevator").GetComponent<obj_elevator>();
-        fasterElevtor = GameObject.FindGameObjectWithTag("faster").GetComponent<obj_fasterElev>();
+        fasterElevator = GameObject.FindGameObjectWithTag("faster").GetComponent<obj_fasterElev>();
         girloperator = GameObject.FindGameObjectWithTag("girloperator").GetComponent<obj_operator>();
         girlScreen = GameObject.FindGameObjectWithTag("girlscreen").GetComponent<obj_screen>();
         howManyGirlInCell = 0;
@@ -87,7 +87,7 @@ public class Total_gameControl : MonoBehaviour
         alien.isShowing = false;
         keyCheck.currentObjType = Total_keysCheck.ObjTypes.Move;
         delayShows.SetActive(false);
-        audioManager.addSurceInUFO(soundInCells, soundInWins);
+        audioManager.addSourceInUFO(soundInCells, soundInWins);
     }
     public bool isForAndroid = true;
     // Use this for initialization
@@ -119,7 +119,7 @@ public class Total_gameControl : MonoBehaviour
         }
         if (keyCheck.currentObjType == Total_keysCheck.ObjTypes.Move)
         {
-            fallowClickMouse();
+            followClickMouse();
         }
         if (keyCheck.currentObjType == Total_keysCheck.ObjTypes.Map)
         {
@@ -129,7 +129,7 @@ public class Total_gameControl : MonoBehaviour
         {
             if (alien.isShowing)
             {
-                fallowPalyer();
+                followPlayer();
             }
 
             if (howMnayLiveGirls != howManyGirlInCell)
@@ -150,7 +150,7 @@ public class Total_gameControl : MonoBehaviour
         inTub = false;
         alien.isShowing = true;
         currentGameProcessing = 1;
-        chagneCameraTargets(0);
+        changeCameraTargets(0);
 
         keyCheck.currentObjType = Total_keysCheck.ObjTypes.Move;
         if (textDatas.isloaded)
@@ -166,7 +166,7 @@ public class Total_gameControl : MonoBehaviour
         alien.canMove = true;
     }
 
-    public void chagneCameraTargets(int b)
+    public void changeCameraTargets(int b)
     {
         for (int i = 0; i < cameraTargets.m_Targets.Length; i++)
         {
@@ -194,7 +194,7 @@ public class Total_gameControl : MonoBehaviour
             }
         }
     }
-    void fallowPalyer()
+    void followPlayer()
     {
         Vector2 vec = new Vector2(cameraPosation.localPosition.x, alien.transform.localPosition.y + 2.42f);
         Vector2 shadows = new Vector2(shadow.localPosition.x + (alien.transform.localPosition.x - 1 - shadow.localPosition.x) * 0.17f,
@@ -202,7 +202,7 @@ public class Total_gameControl : MonoBehaviour
         spacebg.transform.localPosition = vec;
         shadow.localPosition = shadows;
     }
-    void fallowClickMouse()
+    void followClickMouse()
     {
         keyCheck.gameObject.transform.localPosition = new Vector2(Camera.main.transform.localPosition.x + 0.7f,
             Camera.main.transform.localPosition.y);
@@ -214,13 +214,13 @@ public class Total_gameControl : MonoBehaviour
 
     public void goShowMap()
     {
-        chagneCameraTargets(11);
+        changeCameraTargets(11);
         btninfo.SetActive(false); btnmap.SetActive(false);
         goMap = true;
     }
     public void noShowMap()
     {
-        chagneCameraTargets(0);
+        changeCameraTargets(0);
         goMap = false;
     }
     public void goShowInfo()
@@ -229,7 +229,7 @@ public class Total_gameControl : MonoBehaviour
     }
     public void noShowInfo()
     {
-        frontBG.SetMenuOutScrren();
+        frontBG.SetMenuOutScreen();
     }
 
     public void goShowAnime()
@@ -238,7 +238,7 @@ public class Total_gameControl : MonoBehaviour
     }
     public void noShowAnime()
     {
-        frontBG.SetMovieOutScrren();
+        frontBG.SetMovieOutScreen();
     }
     public void goNextAnime()
     {
@@ -246,7 +246,7 @@ public class Total_gameControl : MonoBehaviour
     }
     public void goPassAnime(float t = 2)
     {
-        frontBG.SetPassScrren(t);
+        frontBG.SetPassScreen(t);
     }
 
     void showGirlsInCell()
@@ -337,13 +337,13 @@ public class Total_gameControl : MonoBehaviour
 
         if (keyCheck.cancelKey)//取消
         {
-            audioManager.auidioReplay();
+            audioManager.audioReplay();
             menu.currentTalk.alreay = false;
             talkActions(menu.currentTalk.act);
         }
         else if (menu.currentSelect > menu.totalSelection - 1)//已经说过，取消
         {
-            audioManager.auidioReplay();
+            audioManager.audioReplay();
             menu.currentTalk.alreay = true;
             textDatas.setAlreadyTalk(menu.currentTalk.talk);
             talkActions(menu.currentTalk.act);
@@ -381,7 +381,7 @@ public class Total_gameControl : MonoBehaviour
                 alien.showOff();
                 break;
             case "backfromshow":
-                alien.setPostionOn(new Vector2(alien.activeObj.transform.localPosition.x,
+                alien.setPositionOn(new Vector2(alien.activeObj.transform.localPosition.x,
                    alien.activeObj.transform.localPosition.y - 2));
                 completeActionAndTalk();
                 break;
@@ -540,7 +540,7 @@ public class Total_gameControl : MonoBehaviour
                 break;
             case "fastelevator":
                 standardActionStep(act);
-                fasterElevtor.setTargets(act.option, alien.activeObj.clickObj);
+                fasterElevator.setTargets(act.option, alien.activeObj.clickObj);
                 break;
             case "showother":
                 standardActionStep(act);
@@ -731,10 +731,10 @@ public class Total_gameControl : MonoBehaviour
                 elevator.intoElevator();
                 break;
             case "fastelevator":
-                fasterElevtor.intoElevator();
+                fasterElevator.intoElevator();
                 break;
             case "passAction":
-                fasterElevtor.intoElevator();
+                fasterElevator.intoElevator();
                 break;
             case "dataonread":
                 readDatas(readyAct.step);
@@ -882,15 +882,15 @@ public class Total_gameControl : MonoBehaviour
             toolAcis = textDatas.getActionIs(readyAct.option + currentGirl.id);
             tools.setGirlInTools(currentGirl, readyAct, toolAcis);
         }
-        chagneCameraTargets(readyAct.step);
+        changeCameraTargets(readyAct.step);
     }
 
     public void backFromShow()
     {
-        alien.setPostionOn(new Vector2(alien.activeObj.transform.localPosition.x,
+        alien.setPositionOn(new Vector2(alien.activeObj.transform.localPosition.x,
            alien.activeObj.transform.localPosition.y - 2));
         alien.showshadow();
-        chagneCameraTargets(0);
+        changeCameraTargets(0);
         completeActionAndTalk();
     }
 
@@ -984,7 +984,7 @@ public class Total_gameControl : MonoBehaviour
             g.toolId = 0;
         }
         if (showit)
-            frontBG.SetPassScrren(2f);
+            frontBG.SetPassScreen(2f);
         howMnayLiveGirls = checkLiveGirls();
         showGirlsInCell();
 

@@ -42,7 +42,7 @@ public class Total_keysCheck : MonoBehaviour
     /// Cleared by onceConfirmKey and set again by delayActiveCheck after standardDelay seconds, so
     /// confirms can't repeat faster than that.
     /// </summary>
-    private bool clickCheckAvailabe = true;
+    private bool clickCheckAvailable = true;
     private bool isForAndroid = true;
     void Start()
     {
@@ -258,13 +258,13 @@ public class Total_keysCheck : MonoBehaviour
         }
     }    
     /// <summary>
-    /// Returns true once per press: onceConfirmed stays set until release, and clickCheckAvailabe
+    /// Returns true once per press: onceConfirmed stays set until release, and clickCheckAvailable
     /// also blocks for standardDelay seconds.
     /// </summary>
     public bool onceConfirmKey(){
         bool  returnKey = false;
-        if (confirmKey && !onceConfirmed && clickCheckAvailabe){
-            clickCheckAvailabe = false;
+        if (confirmKey && !onceConfirmed && clickCheckAvailable){
+            clickCheckAvailable = false;
             onceConfirmed = true;
             returnKey = true;
             StartCoroutine(delayActiveCheck());
@@ -273,13 +273,13 @@ public class Total_keysCheck : MonoBehaviour
     }
     private IEnumerator<WaitForSeconds> delayActiveCheck(){
         yield return new WaitForSeconds(standardDelay);
-        clickCheckAvailabe = true;
+        clickCheckAvailable = true;
     }
     /// <summary>
     /// Returns true once per press of cancel; the key-up handlers reset onceCanceled. Unlike
     /// confirm, there is no time delay here.
     /// </summary>
-    public bool onceCanCelKey(){
+    public bool onceCancelKey(){
         bool  returnKey = false;
         if (cancelKey && !onceCanceled){
             onceCanceled = true;

@@ -8,7 +8,7 @@ public class Total_moveObj : MonoBehaviour
 {   
     [Header("基础数值")]
     private float moveSpeed;    
-    private float veloctiyX;
+    private float velocityX;
     private int moveDirection = 1;
     /// <summary>
     /// Axis values within ±0.2 count as no input, so a small stick drift stops the character.
@@ -26,7 +26,7 @@ public class Total_moveObj : MonoBehaviour
     public SpriteRenderer spriteRenderer;
     public Animator      animator;
     public Transform     transformon;
-    private float globalDaltaTime;
+    private float globalDeltaTime;
 
     public void setup(){
         transformon = transform;
@@ -37,21 +37,21 @@ public class Total_moveObj : MonoBehaviour
         keys = GameObject.FindGameObjectWithTag("keyChecks").GetComponent<Total_keysCheck>();
     }
     public void checkMove(){
-        globalDaltaTime = Time.fixedDeltaTime;
+        globalDeltaTime = Time.fixedDeltaTime;
         if (canMove){            
             isMoving = true;
             if (keys.horizontalKey > inputOffset.x){
                 // The speed cap is speed × fixedDeltaTime × 50. At the default 0.02 s step this is
                 // just speed: 16 × 0.02 × 50 = 16.
-                if (rigidBody.velocity.x < speed * globalDaltaTime * 50){
-                    // SmoothDamp keeps its state in veloctiyX, so it must run every fixed step
+                if (rigidBody.velocity.x < speed * globalDeltaTime * 50){
+                    // SmoothDamp keeps its state in velocityX, so it must run every fixed step
                     // with the same ref field to ease correctly.
-                    moveSpeed = Mathf.SmoothDamp(rigidBody.velocity.x,speed * globalDaltaTime * 50, ref veloctiyX, AccelerateTime);
+                    moveSpeed = Mathf.SmoothDamp(rigidBody.velocity.x,speed * globalDeltaTime * 50, ref velocityX, AccelerateTime);
                     rigidBody.velocity = new Vector2(moveSpeed, rigidBody.velocity.y);
                 }                
             }else if (keys.horizontalKey < inputOffset.x * -1){
-                if (rigidBody.velocity.x > speed * globalDaltaTime * 50 * -1){
-                    moveSpeed = Mathf.SmoothDamp(rigidBody.velocity.x,(speed * globalDaltaTime * 50) * -1, ref veloctiyX, AccelerateTime);
+                if (rigidBody.velocity.x > speed * globalDeltaTime * 50 * -1){
+                    moveSpeed = Mathf.SmoothDamp(rigidBody.velocity.x,(speed * globalDeltaTime * 50) * -1, ref velocityX, AccelerateTime);
                     rigidBody.velocity = new Vector2(moveSpeed, rigidBody.velocity.y);
                     
                 }              
@@ -84,7 +84,7 @@ public class Total_moveObj : MonoBehaviour
             spriteRenderer.flipX = false;
         }
     }    
-    public void setPostionOn(Vector2 ps){
+    public void setPositionOn(Vector2 ps){
         transformon.localPosition = ps;
     }
 }

@@ -14,7 +14,7 @@ public static class audioManager
         get { return GameObject.FindGameObjectWithTag("music").GetComponent<GameMusic>(); }
     }
 
-    public static void addSurceInUFO(AudioSource[] cells, AudioSource[] wins)
+    public static void addSourceInUFO(AudioSource[] cells, AudioSource[] wins)
     {
         soundInCells = cells;
         soundInWins = wins;
@@ -53,7 +53,7 @@ public static class audioManager
     {
         music.mainBGM.Pause();
     }
-    public static void auidioReplay()
+    public static void audioReplay()
     {
         music.mainBGM.UnPause();
     }

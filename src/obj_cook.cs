@@ -111,7 +111,7 @@ public class obj_cook : MonoBehaviour {
         actMenu.gameObject.tag = "none";
     }
     void lookat (int n) {
-        gameControl.chagneCameraTargets (n);
+        gameControl.changeCameraTargets (n);
     }
     void an_loopTo (float p) {
         animator.Play (currentAction, 0, p);
@@ -122,7 +122,7 @@ public class obj_cook : MonoBehaviour {
         if (readyLookBack > 0) {
             readyLookBack++;
             if (readyLookBack > 3) {
-                gameControl.chagneCameraTargets (0);
+                gameControl.changeCameraTargets (0);
                 readyLookBack = 0;
                 gameControl.completeActionAndTalk (true);
             }

@@ -31,9 +31,9 @@ public class obj_elevator : MonoBehaviour {
     void showInend () {
         animator.speed = 0;
         animator.Play ("obj_elevatorAct", 0, 0);
-        StartCoroutine (moveToNewPosation ());
+        StartCoroutine (moveToNewPosition ());
     }
-    IEnumerator<WaitForSeconds> moveToNewPosation () {
+    IEnumerator<WaitForSeconds> moveToNewPosition () {
         // Half-second pause inside the shaft before the lift reappears at the target floor.
         yield return new WaitForSeconds (0.5f);
         outElevator ();
@@ -67,7 +67,7 @@ public class obj_elevator : MonoBehaviour {
         audioManager.playEffect (1, 3, false);
         transformon.localPosition = new Vector2 (clickObj_new.transform.localPosition.x + offsetX, clickObj_new.transform.localPosition.y);
         // Alien is placed 2 units below the lift's origin to stand on its floor.
-        alien.setPostionOn (new Vector2 (transformon.localPosition.x, transformon.localPosition.y - 2f));
+        alien.setPositionOn (new Vector2 (transformon.localPosition.x, transformon.localPosition.y - 2f));
         animator.speed = 1;
         // Resumes the clip at 0.28, the exit section, rather than replaying the entry.
         animator.Play ("obj_elevatorAct", 0, 0.28f);

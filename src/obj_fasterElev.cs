@@ -18,7 +18,7 @@ public class obj_fasterElev : MonoBehaviour {
     private float offsetX = 2.0f,
         offsetY = -15f;
     private float upT_next = 0.25f,
-        dowT_start = 0.44f,
+        downT_start = 0.44f,
         downT_next = 0.59f;
     private float upT_start;
     Transform transformon;
@@ -48,13 +48,13 @@ public class obj_fasterElev : MonoBehaviour {
         // Camera target: 3 while going up, 4 going down, 2 after the shaft move when target is 0.
         switch (target) {
             case 2:
-                total_Game.chagneCameraTargets (3);
+                total_Game.changeCameraTargets (3);
                 break;
             case 1:
-                total_Game.chagneCameraTargets (4);
+                total_Game.changeCameraTargets (4);
                 break;
             case 0:
-                total_Game.chagneCameraTargets (2);
+                total_Game.changeCameraTargets (2);
                 break;
         }
     }
@@ -62,7 +62,7 @@ public class obj_fasterElev : MonoBehaviour {
         audioManager.playEffect (0, 4, false);
         switch (target) {
             case 1:
-                animator.Play ("obj_faster", 0, dowT_start);
+                animator.Play ("obj_faster", 0, downT_start);
                 break;
             case 2:
                 // upT_start is never assigned here, so an upward trip starts the clip at 0.
@@ -83,9 +83,9 @@ public class obj_fasterElev : MonoBehaviour {
         isloop = false;
         transformon.localPosition = new Vector2 (clickObj.transform.localPosition.x + offsetX, clickObj.transform.localPosition.y);
 
-        total_Game.chagneCameraTargets (2);
+        total_Game.changeCameraTargets (2);
         // Alien is hidden off-screen while riding.
-        alien.setPostionOn (new Vector2 (5000f, 5000f));
+        alien.setPositionOn (new Vector2 (5000f, 5000f));
     }
     void to_onTop (float pp) {
         // The first loop event starts the jump to the new floor; later ones just loop the clip
@@ -98,7 +98,7 @@ public class obj_fasterElev : MonoBehaviour {
             if (target == 1) {
                 d_lastDelay = 0.12f;
             }
-            StartCoroutine (moveToNewPosation (d_lastDelay));
+            StartCoroutine (moveToNewPosition (d_lastDelay));
         } else {
             animator.Play ("obj_faster", 0, pp);
             animator.speed = 1;
@@ -108,15 +108,15 @@ public class obj_fasterElev : MonoBehaviour {
         stop_wait ();
         // Alien lands 2.02 below the destination floor's height, for example -17.02 on the upper
         // floor.
-        alien.setPostionOn (new Vector2 (transformon.localPosition.x, offsetY - 2.02f));
+        alien.setPositionOn (new Vector2 (transformon.localPosition.x, offsetY - 2.02f));
         alien.showOn (true);
         alien.isInAction = false;
         total_Game.completeFaster ();
-        total_Game.chagneCameraTargets (0);
+        total_Game.changeCameraTargets (0);
         total_Game.keyCheck.currentObjType = Total_keysCheck.ObjTypes.Move;
         transformon.localPosition = new Vector2 (5000f, 5000f);
     }
-    IEnumerator<WaitForSeconds> moveToNewPosation (float trs) {
+    IEnumerator<WaitForSeconds> moveToNewPosition (float trs) {
         yield return new WaitForSeconds (trs);
         transformon.localPosition = new Vector2 (transformon.localPosition.x, offsetY);
         if (target == 2) {

@@ -46,7 +46,7 @@ public class obj_frontBG : MonoBehaviour {
         infobg.an_bgShowOpen ();
         isMovie = false;
     }
-    public void SetMenuOutScrren () {
+    public void SetMenuOutScreen () {
         isshowing = true;
         total_Game.keyCheck.currentObjType = Total_keysCheck.ObjTypes.Show;
         colorbg.an_bgShowClose ();
@@ -61,14 +61,14 @@ public class obj_frontBG : MonoBehaviour {
         colorbg.an_bgShowOpen ();
         moviePlay.an_bgShowOpen ();
     }
-    public void SetMovieOutScrren () {
+    public void SetMovieOutScreen () {
         isshowing = true;
         total_Game.keyCheck.currentObjType = Total_keysCheck.ObjTypes.Anim;
         colorbg.an_bgShowClose ();
 
         moviePlay.an_bgShowClose ();
     }
-    public void SetPassScrren (float t = 1f) {
+    public void SetPassScreen (float t = 1f) {
         total_Game.keyCheck.currentObjType = Total_keysCheck.ObjTypes.Show;
         isshowing = true;
         colorbg.an_bgPassOpen ();
@@ -85,11 +85,11 @@ public class obj_frontBG : MonoBehaviour {
         moviePlay.goNext ();
     }
 
-    public void readyScerren () {
+    public void readyScreen () {
         // Waits 0.75 s so input unlocks only after the open animation settles.
-        StartCoroutine (stopfallow (0.75f));
+        StartCoroutine (stopFollow (0.75f));
     }
-    IEnumerator<WaitForSeconds> stopfallow (float delay = 0.75f) {
+    IEnumerator<WaitForSeconds> stopFollow (float delay = 0.75f) {
         yield return new WaitForSeconds (delay);
         if (isMovie) {
             total_Game.keyCheck.currentObjType = Total_keysCheck.ObjTypes.Anim;
@@ -104,9 +104,9 @@ public class obj_frontBG : MonoBehaviour {
         // Moved to a different off-screen spot than at start.
         transformon.localPosition = new Vector3 (5000, 6000f, 80f);
         // Movement input waits 1 s after closing so the closing key press is not read as a move.
-        StartCoroutine (slowBackFromMoive (1f));
+        StartCoroutine (slowBackFromMovie (1f));
     }
-    IEnumerator<WaitForSeconds> slowBackFromMoive (float delay = 1) {
+    IEnumerator<WaitForSeconds> slowBackFromMovie (float delay = 1) {
         yield return new WaitForSeconds (delay);
         total_Game.keyCheck.currentObjType = Total_keysCheck.ObjTypes.Move;
     }

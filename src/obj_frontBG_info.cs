@@ -87,7 +87,7 @@ public class obj_frontBG_info : MonoBehaviour {
         trans.localPosition = showTrans;
         // Called by an animation event when the panel opens; it also unlocks input through the
         // overlay.
-        uperObj.readyScerren ();
+        uperObj.readyScreen ();
         changeBtncolor ();
     }
     void noTexts () {

@@ -13,7 +13,7 @@ public class obj_menuFace : MonoBehaviour {
         animator.speed = 0;
         animator.Play ("facepic", 0, 0f);
     }
-    public void setPosationOnFace (float x, float y, int ids) {
+    public void setPositionOnFace (float x, float y, int ids) {
         transformon.localPosition = new Vector2 (x, y);
         // Each portrait spans a tenth of the clip, so ids 0..9 map to 0.0..0.9; id 3 starts at
         // 0.3.

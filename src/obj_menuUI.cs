@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class obj_menuUI : MonoBehaviour
 {
     private Transform transformon;
-    private Vector2 currentPosation = new Vector2(1000f, 1000f);
+    private Vector2 currentPosition = new Vector2(1000f, 1000f);
 
     private string[] talkClips = new string[] { "pcitem", "girl1", "girl2", "girl3", "girl4", "alien", "talkingShow" };
     private RectTransform rectTransform;
@@ -78,7 +78,7 @@ public class obj_menuUI : MonoBehaviour
         // usable.
         talkPosition.localPosition = new Vector2(1500f, 1500f);
 
-        transformon.localPosition = currentPosation;
+        transformon.localPosition = currentPosition;
         rectTransform = GetComponent<RectTransform>();
         setNoPointMark();
         menuTextList = new List<GameObject>();
@@ -107,7 +107,7 @@ public class obj_menuUI : MonoBehaviour
     public void setMenuInfo(Menus menudata, Vector2 location, bool mark = true)
     {
         cleaningMenuText();
-        currentPosation = location;
+        currentPosition = location;
         currentMenu = menudata;
 
         // Provisional count; setTopMenu and setThree overwrite it with 3 and setNine with 9.
@@ -150,7 +150,7 @@ public class obj_menuUI : MonoBehaviour
 
         // The layout methods above update size_h and size_offsetX/Y, so this must run after them.
         // Example for setThree at (0,0): size_h 3.7 puts the panel at (0, 1.85).
-        transformon.localPosition = new Vector2(currentPosation.x + size_offsetX, currentPosation.y + size_h / 2 + size_offsetY);
+        transformon.localPosition = new Vector2(currentPosition.x + size_offsetX, currentPosition.y + size_h / 2 + size_offsetY);
         rectTransform.sizeDelta = new Vector2(sizelenth, size_h);
     }
 
@@ -162,7 +162,7 @@ public class obj_menuUI : MonoBehaviour
         }
 
         cleaningMenuText();
-        currentPosation = location;
+        currentPosition = location;
         currentTalk = talkdata;
 
         currentSelect = 0;
@@ -189,7 +189,7 @@ public class obj_menuUI : MonoBehaviour
             }
         }
 
-        transformon.localPosition = new Vector2(currentPosation.x + size_offsetX, currentPosation.y + size_h / 2 + size_offsetY);
+        transformon.localPosition = new Vector2(currentPosition.x + size_offsetX, currentPosition.y + size_h / 2 + size_offsetY);
         rectTransform.sizeDelta = new Vector2(size_w, size_h);
         // Runs while lastSelect is still 999, so the first line (or first reply) is always drawn.
         showPicsTalkChange();
@@ -199,13 +199,13 @@ public class obj_menuUI : MonoBehaviour
     {
         cleaningMenuText();
         currentMenu = menudata;
-        currentPosation = location;
+        currentPosition = location;
         currentGirl = girl;
 
         // setStatus sets totalSelection to 1 and the size fields used just below.
         setStatus();
 
-        transformon.localPosition = new Vector2(currentPosation.x + size_offsetX, currentPosation.y + size_h / 2 + size_offsetY);
+        transformon.localPosition = new Vector2(currentPosition.x + size_offsetX, currentPosition.y + size_h / 2 + size_offsetY);
         rectTransform.sizeDelta = new Vector2(size_w, size_h);
     }
 
@@ -214,7 +214,7 @@ public class obj_menuUI : MonoBehaviour
         cleaningMenuText();
         currentMenu = menudata;
         currentGirl = girl;
-        currentPosation = location;
+        currentPosition = location;
         totalSelection = menudata.lenth;
 
         currentSelect = 0;
@@ -222,7 +222,7 @@ public class obj_menuUI : MonoBehaviour
 
         setGirls();
 
-        transformon.localPosition = new Vector2(currentPosation.x + size_offsetX, currentPosation.y + size_h / 2 + size_offsetY);
+        transformon.localPosition = new Vector2(currentPosition.x + size_offsetX, currentPosition.y + size_h / 2 + size_offsetY);
         rectTransform.sizeDelta = new Vector2(size_w, size_h);
     }
 
@@ -262,13 +262,13 @@ public class obj_menuUI : MonoBehaviour
 
         // Each option sits size_th below the previous one's local position, so the three rows
         // stack downward from the top edge. Example at y 0: 3.15, 2.25, 1.35.
-        GameObject game = CreateText("menu01", currentPosation.x - mh, currentPosation.y + size_h - size_th + 0.35f,
+        GameObject game = CreateText("menu01", currentPosition.x - mh, currentPosition.y + size_h - size_th + 0.35f,
                                 currentMenu.content[0].name, UnityEngine.Color.red, 360, 85, 56, true, true);
 
-        GameObject game2 = CreateText("menu02", currentPosation.x - mh, game.transform.localPosition.y - size_th,
+        GameObject game2 = CreateText("menu02", currentPosition.x - mh, game.transform.localPosition.y - size_th,
                           currentMenu.content[1].name, UnityEngine.Color.black, 360, 85, 56, true, true);
 
-        GameObject game3 = CreateText("menu03", currentPosation.x - mh, game2.transform.localPosition.y - size_th,
+        GameObject game3 = CreateText("menu03", currentPosition.x - mh, game2.transform.localPosition.y - size_th,
                           currentMenu.content[2].name, UnityEngine.Color.black, 360, 85, 56, true, true);
 
         currentSelect = 0;
@@ -286,20 +286,20 @@ public class obj_menuUI : MonoBehaviour
         float mh = 1.3f;
 
         // Same layout as setTopMenu but narrower (320 vs 360 wide, shifted 1.3 instead of 1.9).
-        GameObject game = CreateText("menu01", currentPosation.x - mh, currentPosation.y + size_h - size_th + 0.35f,
+        GameObject game = CreateText("menu01", currentPosition.x - mh, currentPosition.y + size_h - size_th + 0.35f,
                                 currentMenu.content[0].name, UnityEngine.Color.red, 320, 85, 56, true, true);
 
-        GameObject game2 = CreateText("menu02", currentPosation.x - mh, game.transform.localPosition.y - size_th,
+        GameObject game2 = CreateText("menu02", currentPosition.x - mh, game.transform.localPosition.y - size_th,
                           currentMenu.content[1].name, UnityEngine.Color.black, 320, 85, 56, true, true);
 
-        GameObject game3 = CreateText("menu03", currentPosation.x - mh, game2.transform.localPosition.y - size_th,
+        GameObject game3 = CreateText("menu03", currentPosition.x - mh, game2.transform.localPosition.y - size_th,
                           currentMenu.content[2].name, UnityEngine.Color.black, 320, 85, 56, true, true);
 
         currentSelect = 0;
         totalSelection = 3;
         if (mark)
         {
-            setPointMarkPosation();
+            setPointMarkPosition();
         }
         else
         {
@@ -406,34 +406,34 @@ public class obj_menuUI : MonoBehaviour
         // Options are created in column order (left, middle, right), so list indices 0 to 8 follow
         // content[0..8] while the object names follow a row-major numbering; mouseSelectChange
         // matches on those names.
-        GameObject game2 = CreateText("menu00", currentPosation.x + size_offsetX - 1.3f, currentPosation.y + size_h - size_th + 0.35f,
+        GameObject game2 = CreateText("menu00", currentPosition.x + size_offsetX - 1.3f, currentPosition.y + size_h - size_th + 0.35f,
                                 currentMenu.content[0].name, color02, 320, 85, 56, true, true);
 
-        GameObject game5 = CreateText("menu03", currentPosation.x + size_offsetX - 1.3f, game2.transform.localPosition.y - size_th,
+        GameObject game5 = CreateText("menu03", currentPosition.x + size_offsetX - 1.3f, game2.transform.localPosition.y - size_th,
                           currentMenu.content[1].name, color06, 320, 85, 56, true, true);
 
-        GameObject game8 = CreateText("menu06", currentPosation.x + size_offsetX - 1.3f, game5.transform.localPosition.y - size_th,
+        GameObject game8 = CreateText("menu06", currentPosition.x + size_offsetX - 1.3f, game5.transform.localPosition.y - size_th,
                           currentMenu.content[2].name, color03, 320, 85, 56, true, true);
 
-        GameObject game = CreateText("menu01", currentPosation.x - 1.3f, currentPosation.y + size_h - size_th + 0.35f,
+        GameObject game = CreateText("menu01", currentPosition.x - 1.3f, currentPosition.y + size_h - size_th + 0.35f,
                                 currentMenu.content[3].name, color04, 320, 85, 56, true, true);
-        GameObject game3 = CreateText("menu04", currentPosation.x - 1.3f, game.transform.localPosition.y - size_th,
+        GameObject game3 = CreateText("menu04", currentPosition.x - 1.3f, game.transform.localPosition.y - size_th,
                           currentMenu.content[4].name, color01, 320, 85, 56, true, true);
-        GameObject game6 = CreateText("menu07", currentPosation.x - 1.3f, game3.transform.localPosition.y - size_th,
+        GameObject game6 = CreateText("menu07", currentPosition.x - 1.3f, game3.transform.localPosition.y - size_th,
                           currentMenu.content[5].name, color01, 320, 85, 56, true, true);
 
-        // Right column mirrors the left column around currentPosation: minus size_offsetX is +3.
-        GameObject game7 = CreateText("menu02", currentPosation.x - 1.3f - size_offsetX, currentPosation.y + size_h - size_th + 0.35f,
+        // Right column mirrors the left column around currentPosition: minus size_offsetX is +3.
+        GameObject game7 = CreateText("menu02", currentPosition.x - 1.3f - size_offsetX, currentPosition.y + size_h - size_th + 0.35f,
                           currentMenu.content[6].name, color06, 320, 85, 56, true, true);
-        GameObject game4 = CreateText("menu05", currentPosation.x - 1.3f - size_offsetX, game7.transform.localPosition.y - size_th,
+        GameObject game4 = CreateText("menu05", currentPosition.x - 1.3f - size_offsetX, game7.transform.localPosition.y - size_th,
                           currentMenu.content[7].name, color05, 320, 85, 56, true, true);
         // The last slot is never disabled and starts selected (currentSelect 8 below).
-        GameObject game9 = CreateText("menu08", currentPosation.x - size_offsetX - 1.3f, game4.transform.localPosition.y - size_th,
+        GameObject game9 = CreateText("menu08", currentPosition.x - size_offsetX - 1.3f, game4.transform.localPosition.y - size_th,
                           currentMenu.content[8].name, UnityEngine.Color.red, 320, 85, 56, true, true);
 
         currentSelect = 8;
         totalSelection = 9;
-        setPointMarkPosation();
+        setPointMarkPosition();
         // Cleared after the items are placed, so setMenuInfo positions the panel with offset 0
         // even though the items used -3.
         size_offsetX = 0f;
@@ -453,12 +453,12 @@ public class obj_menuUI : MonoBehaviour
 
         setNoPointMark();
 
-        talkBG.transform.localPosition = new Vector2(currentPosation.x, currentPosation.y);
-        talkTitle.transform.localPosition = new Vector2(currentPosation.x - 9.73f, currentPosation.y - 2.66f);
+        talkBG.transform.localPosition = new Vector2(currentPosition.x, currentPosition.y);
+        talkTitle.transform.localPosition = new Vector2(currentPosition.x - 9.73f, currentPosition.y - 2.66f);
         talkTextArea.GetComponent<RectTransform>().sizeDelta = new Vector2(1946, 190);
-        talkTextArea.transform.localPosition = new Vector2(currentPosation.x - 9.73f, currentPosation.y - 3.39f);
+        talkTextArea.transform.localPosition = new Vector2(currentPosition.x - 9.73f, currentPosition.y - 3.39f);
 
-        talkPosition.localPosition = new Vector2(currentPosation.x, currentPosation.y + 1.86f);
+        talkPosition.localPosition = new Vector2(currentPosition.x, currentPosition.y + 1.86f);
     }
 
     private void setStatus()
@@ -475,20 +475,20 @@ public class obj_menuUI : MonoBehaviour
         // girl layouts.
         talkTextArea.GetComponent<RectTransform>().sizeDelta = new Vector2(800, 380);
         talkTextArea.GetComponent<Text>().lineSpacing = 0.75f;
-        talkTextArea.transform.localPosition = new Vector2(currentPosation.x - 2.35f, currentPosation.y + 4.2f);
+        talkTextArea.transform.localPosition = new Vector2(currentPosition.x - 2.35f, currentPosition.y + 4.2f);
 
         // Sliders stack 0.62 apart (2.86, 2.24, 1.62) to sit beside the health, happiness and obey
         // rows of getStatusText.
-        facePic.setPosationOnFace(currentPosation.x - 4.1f, currentPosation.y + 2.33f, currentGirl.id);
-        slider01.setPosationOnFace(currentPosation.x - 1.15f, currentPosation.y + 2.86f, currentGirl.health);
-        slider02.setPosationOnFace(currentPosation.x - 1.15f, currentPosation.y + 2.24f, currentGirl.happy);
-        slider03.setPosationOnFace(currentPosation.x - 1.15f, currentPosation.y + 1.62f, currentGirl.crazy);
+        facePic.setPositionOnFace(currentPosition.x - 4.1f, currentPosition.y + 2.33f, currentGirl.id);
+        slider01.setPositionOnFace(currentPosition.x - 1.15f, currentPosition.y + 2.86f, currentGirl.health);
+        slider02.setPositionOnFace(currentPosition.x - 1.15f, currentPosition.y + 2.24f, currentGirl.happy);
+        slider03.setPositionOnFace(currentPosition.x - 1.15f, currentPosition.y + 1.62f, currentGirl.crazy);
 
-        GameObject game = CreateText("menu01", currentPosation.x + 3.22f, currentPosation.y + 1f,
+        GameObject game = CreateText("menu01", currentPosition.x + 3.22f, currentPosition.y + 1f,
                           currentMenu.content[0].name, UnityEngine.Color.red, 320, 85, 56, true, true);
 
         talkTextArea.GetComponent<Text>().text = getStatusText();
-        setPointMarkPosation();
+        setPointMarkPosition();
     }
 
     private void setGirls()
@@ -509,22 +509,22 @@ public class obj_menuUI : MonoBehaviour
         }
 
         // size_offsetX / 6 is about -0.58, so the column sits at x - 1.88.
-        GameObject game = CreateText("menu01", currentPosation.x + size_offsetX / 6f - 1.3f, currentPosation.y + size_h - size_th + 0.35f,
+        GameObject game = CreateText("menu01", currentPosition.x + size_offsetX / 6f - 1.3f, currentPosition.y + size_h - size_th + 0.35f,
                                 currentMenu.content[0].name, UnityEngine.Color.red, 320, 85, 56, true, true);
 
-        GameObject game2 = CreateText("menu02", currentPosation.x + size_offsetX / 6f - 1.3f, game.transform.localPosition.y - size_th,
+        GameObject game2 = CreateText("menu02", currentPosition.x + size_offsetX / 6f - 1.3f, game.transform.localPosition.y - size_th,
                           currentMenu.content[1].name, color, 320, 85, 56, true, true);
 
-        GameObject game3 = CreateText("menu03", currentPosation.x + size_offsetX / 6f - 1.3f, game2.transform.localPosition.y - size_th,
+        GameObject game3 = CreateText("menu03", currentPosition.x + size_offsetX / 6f - 1.3f, game2.transform.localPosition.y - size_th,
                           currentMenu.content[2].name, UnityEngine.Color.black, 320, 85, 56, true, true);
 
-        talkTitle.transform.localPosition = new Vector2(currentPosation.x - 7.3f, currentPosation.y + 3f);
+        talkTitle.transform.localPosition = new Vector2(currentPosition.x - 7.3f, currentPosition.y + 3f);
         talkTextArea.GetComponent<RectTransform>().sizeDelta = new Vector2(560, 210);
-        talkTextArea.transform.localPosition = new Vector2(currentPosation.x - 7.3f, currentPosation.y + 2.3f);
+        talkTextArea.transform.localPosition = new Vector2(currentPosition.x - 7.3f, currentPosition.y + 2.3f);
 
         talkTitle.GetComponent<Text>().text = currentGirl.name;
         talkTextArea.GetComponent<Text>().text = currentGirl.status;
-        setPointMarkPosation();
+        setPointMarkPosition();
     }
 
     public void showSelectChange()
@@ -646,9 +646,9 @@ public class obj_menuUI : MonoBehaviour
         return currentMenu.content[currentSelect].act;
     }
 
-    private void setPointMarkPosation(float pn = 0.02f)
+    private void setPointMarkPosition(float pn = 0.02f)
     {
-        pointMark.localPosition = new Vector2(currentPosation.x, currentPosation.y + pn);
+        pointMark.localPosition = new Vector2(currentPosition.x, currentPosition.y + pn);
     }
 
     private void setNoPointMark()

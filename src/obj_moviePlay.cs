@@ -33,11 +33,11 @@ public class obj_moviePlay : MonoBehaviour
         anime.speed = 0f;
     }
 
-    public void setMoviesIs(string name, List<float> stpes)
+    public void setMoviesIs(string name, List<float> steps)
     {
         currentMovieName = name;
         // The list is kept, not copied.
-        allSteps = stpes;
+        allSteps = steps;
         totalMovieSteps = allSteps.Count;
         currentStep = 0;
         looptime = 0;
@@ -48,7 +48,7 @@ public class obj_moviePlay : MonoBehaviour
         transformon.localPosition = new Vector3(28, 6, 20f);
         anime.Play("standard", 0, 0f);
         anime.speed = 1;
-        uperObj.readyScerren();
+        uperObj.readyScreen();
         looptime = 0;
     }
 

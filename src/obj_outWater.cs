@@ -16,7 +16,7 @@ public class obj_outWater : MonoBehaviour
     public void StartOut()
     {
         // Retargets the camera to target 12; lookback, called from the clip, returns it to 0.
-        total_Game.chagneCameraTargets(12);
+        total_Game.changeCameraTargets(12);
         anime.Play("outWater", 0, 0f);
         anime.speed = 1;
     }
@@ -36,6 +36,6 @@ public class obj_outWater : MonoBehaviour
 
     private void lookback()
     {
-        total_Game.chagneCameraTargets(0);
+        total_Game.changeCameraTargets(0);
     }
 }

@@ -56,7 +56,7 @@ public class obj_outWindow : MonoBehaviour
         emptyCell_close();
     }
 
-    public void setGrilIntoSpace(Girl g)
+    public void setGirlIntoSpace(Girl g)
     {
         talkMenu.gameObject.tag = "menu_obj";
         total_Game.currentGirl = g;

@@ -21,7 +21,7 @@ public class obj_slider : MonoBehaviour
     /// <summary>
     /// pass is clamped to 0..9 and shown at normalized time pass * 0.1, so 7 gives 0.7.
     /// </summary>
-    public void setPosationOnFace(float x, float y, int pass)
+    public void setPositionOnFace(float x, float y, int pass)
     {
         if (pass > 9)
         {

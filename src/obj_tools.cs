@@ -40,11 +40,11 @@ public class obj_tools : MonoBehaviour
         animator.speed = 0;
 
         alien = GameObject.FindGameObjectWithTag("alien").GetComponent<ufo_Alien>();
-        // An empty Girl stands in while the tool is free; checkGrilInTool reads inAction from it.
+        // An empty Girl stands in while the tool is free; checkGirlInTool reads inAction from it.
         girlInTool = new Girl();
-        checkGrilInTool();
+        checkGirlInTool();
     }
-    void checkGrilInTool()
+    void checkGirlInTool()
     {
         // The captive menu is tagged "none" while the tool is empty, so it is not treated as a
         // menu object.
@@ -74,7 +74,7 @@ public class obj_tools : MonoBehaviour
         currentAction = t.actionName + t.id;
         actionName = t.actionName;
         girlInTool.inAction = true;
-        checkGrilInTool();
+        checkGirlInTool();
         // The put-in animation starts 0.6 s later.
         StartCoroutine(showActionLater());
     }
@@ -161,16 +161,16 @@ public class obj_tools : MonoBehaviour
         girlOpMenu.gameObject.tag = "none";
         // The reset comes last because the steps above still read the finished captive.
         girlInTool = new Girl();
-        checkGrilInTool();
+        checkGirlInTool();
     }
 
     void outToSpace()
     {
-        outWindowObj.setGrilIntoSpace(girlInTool);
+        outWindowObj.setGirlIntoSpace(girlInTool);
         currentAc = null;
         totalSteps = 0;
         girlInTool.inAction = false;
-        checkGrilInTool();
+        checkGirlInTool();
         girlOpMenu.gameObject.tag = "none";
         emptyCell_close();
         // The captive goes to the window object still marked live; only the reference here is
@@ -250,7 +250,7 @@ public class obj_tools : MonoBehaviour
             readyLookBack++;
             if (readyLookBack > 3)
             {
-                total_Game.chagneCameraTargets(0);
+                total_Game.changeCameraTargets(0);
                 readyLookBack = 0;
                 total_Game.completeActionAndTalk(true);
             }

@@ -15,7 +15,7 @@ public class ufo_Alien : Total_moveObj
     private bool isOnClickAnime;
     [Header("环境")]  
     public obj_activeMenu activeObj;
-    private Transform shaowodAn;
+    private Transform shadow;
     private Total_gameControl total_Game;
     private void Awake() {
         setup();
@@ -25,7 +25,7 @@ public class ufo_Alien : Total_moveObj
         isShowing = false;
         // Awake needs objects tagged "shadow" and "totalControl" in the scene, or this lookup
         // throws.
-        shaowodAn = GameObject.FindGameObjectWithTag("shadow").GetComponent<Transform>();
+        shadow = GameObject.FindGameObjectWithTag("shadow").GetComponent<Transform>();
         total_Game = GameObject.FindGameObjectWithTag("totalControl").GetComponent<Total_gameControl>();
     }
     private void FixedUpdate() {
@@ -85,13 +85,13 @@ public class ufo_Alien : Total_moveObj
         animator.speed = 0;
         animator.Play("standing",0,1);
         // Moving the shadow to (5000, 5000) puts it off screen while the alien is hidden.
-        shaowodAn.localPosition = new Vector2(5000,5000);
+        shadow.localPosition = new Vector2(5000,5000);
     }
     public void showOn(bool toback = false){
         canMove = true;
         isShowing = true;
         // The shadow sits 0.95 units left of the alien.
-        shaowodAn.localPosition = new Vector2(transformon.localPosition.x - 0.95f,transformon.localPosition.y);
+        shadow.localPosition = new Vector2(transformon.localPosition.x - 0.95f,transformon.localPosition.y);
         if (toback == false){
             anim_standLoop();   
         }              
@@ -103,7 +103,7 @@ public class ufo_Alien : Total_moveObj
     public void showTurnInAction(float t){
         isInAction = true;
         canMove = false;
-        setPostionOn(new Vector2(t + 0.1f , transformon.localPosition.y));
+        setPositionOn(new Vector2(t + 0.1f , transformon.localPosition.y));
         animator.SetTrigger("turn");        
     }
     public void showTurnToFront(bool fromElev = false){
@@ -142,7 +142,7 @@ public class ufo_Alien : Total_moveObj
     }
     //动画
     public void showshadow(){        
-        shaowodAn.localPosition = new Vector2(transformon.localPosition.x - 0.95f,transformon.localPosition.y);
+        shadow.localPosition = new Vector2(transformon.localPosition.x - 0.95f,transformon.localPosition.y);
     }
 
     // 完成点击动作

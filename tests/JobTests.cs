@@ -148,7 +148,7 @@ public class JobTests
     public void TheCaptiveOutsideWaitsWhileTheWindowIsOutOfView()
     {
         p.Wake().Catch(3).WalkTo("tool3menu");
-        p.s.outWindow.setGrilIntoSpace(p.Girl(3));
+        p.s.outWindow.setGirlIntoSpace(p.Girl(3));
         p.Ride(3, 2).Do("wait 10").Ride(2, 3).WalkTo("outWindowMenu").Do("confirm");
         Assert.Equal("space_3", p.s.outWindow.GetComponent<Animator>().stateName);
         Assert.Equal(Mode.Talk, p.mode);

@@ -169,7 +169,7 @@ public class RuleTests
         Animator animator = slider.GetComponent<Animator>();
         foreach (var (value, time) in new[] { (12, 0.9f), (-3, 0f), (7, 0.7f) })
         {
-            slider.setPosationOnFace(1, 2, value);
+            slider.setPositionOnFace(1, 2, value);
             Assert.Equal(time, animator.normalizedTime, 4);
         }
     }
@@ -186,7 +186,7 @@ public class RuleTests
         datas.savedInfo.allGirls.Add(saved);
         Assert.Same(saved, datas.getGirlIs(1));
         Assert.Equal("ナナ", datas.getGirlIs(2).name);
-        datas.setLung(2);
+        datas.setLang(2);
         Assert.Same(saved, datas.getGirlIs(1));
         Assert.DoesNotContain(copy, datas.menuslist);
     }
