@@ -260,86 +260,86 @@ public class Total_datas : MonoBehaviour
     /// </summary>
     public Menus getMenuIs(string nameis)
     {
-        Menus ty = null;
-        foreach (Menus be in menuslist)
+        Menus found = null;
+        foreach (Menus menu in menuslist)
         {
-            if (be.menu == nameis)
+            if (menu.menu == nameis)
             {
-                ty = be;
+                found = menu;
             }
         }
-        return ty;
+        return found;
     }
 
 
     public Talks getTalkIs(string nameis)
     {
-        Talks ty = null;
+        Talks found = null;
 
-        foreach (Talks be in talkslist)
+        foreach (Talks talk in talkslist)
         {
-            if (be.talk == nameis)
+            if (talk.talk == nameis)
             {
-                ty = be;
+                found = talk;
             }
         }
-        return ty;
+        return found;
     }
 
     public void setAlreadyTalk(string nameis)
     {
 
-        foreach (Talks be in talkslist)
+        foreach (Talks talk in talkslist)
         {
-            if (be.talk == nameis)
+            if (talk.talk == nameis)
             {
-                be.alreay = true;
+                talk.alreay = true;
             }
         }
     }
     public Girl getGirlIs(int idis)
     {
-        Girl ty = null;
-        foreach (Girl be in girlslist)
+        Girl found = null;
+        foreach (Girl girl in girlslist)
         {
-            if (be.id == idis)
+            if (girl.id == idis)
             {
-                ty = be;
+                found = girl;
             }
         }
         // A saved captive with the same id replaces the bundled one, so saved progress wins.
-        foreach (Girl be in savedInfo.allGirls)
+        foreach (Girl girl in savedInfo.allGirls)
         {
-            if (be.id == idis)
+            if (girl.id == idis)
             {
-                ty = be;
+                found = girl;
             }
         }
-        return ty;
+        return found;
     }
     public ToolAc getActionIs(string nameis)
     {
-        ToolAc ty = null;
-        foreach (ToolAc be in actslist)
+        ToolAc found = null;
+        foreach (ToolAc action in actslist)
         {
-            if (be.actionName == nameis)
+            if (action.actionName == nameis)
             {
-                ty = be;
+                found = action;
             }
         }
-        return ty;
+        return found;
     }
     public Movie getMovieIs(string nameis)
     {
-        Movie ty = null;
-        foreach (Movie be in movieslist)
+        Movie found = null;
+        foreach (Movie movie in movieslist)
         {
-            if (be.name == nameis)
+            if (movie.name == nameis)
             {
-                ty = be;
+                found = movie;
             }
         }
-        return ty;
+        return found;
     }
     public string getStatus(int process)
     {

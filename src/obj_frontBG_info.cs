@@ -8,8 +8,8 @@ public class obj_frontBG_info : MonoBehaviour {
     private Animator anime;
     public obj_frontBG uperObj;
     // 引用文本框对象
-    private Text t1, t2, t3;
-    private Image img;
+    private Text titleText, infoText, langText;
+    private Image closeImage;
     Transform trans;
     private Vector2 showTrans, noTrans;
     private Total_datas textDatas;
@@ -44,21 +44,21 @@ public class obj_frontBG_info : MonoBehaviour {
     /// <summary>
     /// Must run before changeBtncolor, since it stores the Text references used there.
     /// </summary>
-    public void setTexts (Text tt01, Text tt02, Text tt03, Image image) {
-        t1 = tt01;
-        t2 = tt02;
-        t3 = tt03;
-        img = image;
-        t1.color = new Color (0f, 0f, 0f, 1f);
-        t2.color = new Color (0f, 0f, 0f, 1f);
-        t3.color = new Color (0f, 0f, 0f, 1f);
-        img.color = new Color (1f, 1f, 1f, 1f);
+    public void setTexts (Text title, Text info, Text language, Image image) {
+        titleText = title;
+        infoText = info;
+        langText = language;
+        closeImage = image;
+        titleText.color = new Color (0f, 0f, 0f, 1f);
+        infoText.color = new Color (0f, 0f, 0f, 1f);
+        langText.color = new Color (0f, 0f, 0f, 1f);
+        closeImage.color = new Color (1f, 1f, 1f, 1f);
         updateFonts ();
     }
     private void updateFonts () {
-        t1.font = menuUI.useFont;
-        t2.font = menuUI.useFont;
-        t3.font = menuUI.useFont;
+        titleText.font = menuUI.useFont;
+        infoText.font = menuUI.useFont;
+        langText.font = menuUI.useFont;
     }
     public void changeBtncolor () {
         updateFonts ();
@@ -66,19 +66,19 @@ public class obj_frontBG_info : MonoBehaviour {
         switch (textDatas.lang) {
             case 0:
                 // The highlighted name in the bar marks the active language.
-                t3.text = "Language:     English     Japanese     <color=#ff1020ff>Chinese</color>";
-                t1.text = titleContent[0];
-                t2.text = infoContent[0];
+                langText.text = "Language:     English     Japanese     <color=#ff1020ff>Chinese</color>";
+                titleText.text = titleContent[0];
+                infoText.text = infoContent[0];
                 break;
             case 1:
-                t3.text = "Language:     English     <color=#ff1020ff>Japanese</color>     Chinese";
-                t1.text = titleContent[1];
-                t2.text = infoContent[1];
+                langText.text = "Language:     English     <color=#ff1020ff>Japanese</color>     Chinese";
+                titleText.text = titleContent[1];
+                infoText.text = infoContent[1];
                 break;
             case 2:
-                t3.text = "Language:     <color=#ff1020ff>English</color>     Japanese     Chinese";
-                t1.text = titleContent[2];
-                t2.text = infoContent[2];
+                langText.text = "Language:     <color=#ff1020ff>English</color>     Japanese     Chinese";
+                titleText.text = titleContent[2];
+                infoText.text = infoContent[2];
                 break;
         }
 

@@ -536,30 +536,30 @@ public class obj_menuUI : MonoBehaviour
             // Indexes menuTextList up to totalSelection; the two must agree or this throws.
             for (int i = 0; i < totalSelection; i++)
             {
-                Text temp = menuTextList[i].GetComponent<Text>();
+                Text optionText = menuTextList[i].GetComponent<Text>();
                 if (i == currentSelect)
                 {
                     // Cyan is the highlighted form of gray and red the highlighted form of black;
                     // unselected entries revert by that pairing so disabled state survives moving
                     // the cursor.
-                    if (temp.color == UnityEngine.Color.gray)
+                    if (optionText.color == UnityEngine.Color.gray)
                     {
-                        temp.color = UnityEngine.Color.cyan;
+                        optionText.color = UnityEngine.Color.cyan;
                     }
                     else
                     {
-                        temp.color = UnityEngine.Color.red;
+                        optionText.color = UnityEngine.Color.red;
                     }
                 }
                 else
                 {
-                    if (temp.color == UnityEngine.Color.gray || temp.color == UnityEngine.Color.cyan)
+                    if (optionText.color == UnityEngine.Color.gray || optionText.color == UnityEngine.Color.cyan)
                     {
-                        temp.color = UnityEngine.Color.gray;
+                        optionText.color = UnityEngine.Color.gray;
                     }
                     else
                     {
-                        temp.color = UnityEngine.Color.black;
+                        optionText.color = UnityEngine.Color.black;
                     }
                 }
             }
@@ -587,19 +587,19 @@ public class obj_menuUI : MonoBehaviour
             // Past the end of talkList the sentinel is kept so a later valid index still redraws.
             if (currentTalk.talkList.Count > currentSelect)
             {
-                Talking temp = currentTalk.talkList[currentSelect];
+                Talking line = currentTalk.talkList[currentSelect];
                 // pic is scaled into normalized animation time: pic 40 gives 0.2.
-                currentPic = getNolimbPic(0.005f * temp.pic);
-                // temp.id indexes talkClips, so it must be 0 to 6.
-                string name = talkClips[temp.id];
+                currentPic = getNolimbPic(0.005f * line.pic);
+                // line.id indexes talkClips, so it must be 0 to 6.
+                string name = talkClips[line.id];
                 talkAnimator.Play(name, 0, currentPic);
-                talkTitle.GetComponent<Text>().text = temp.name;
+                talkTitle.GetComponent<Text>().text = line.name;
                 // Over 30 bytes the text is shrunk with a rich-text size tag; the stored Talking
                 // keeps its plain text.
-                string text = temp.text;
-                if (System.Text.Encoding.Default.GetByteCount(temp.text) > 30)
+                string text = line.text;
+                if (System.Text.Encoding.Default.GetByteCount(line.text) > 30)
                 {
-                    text = "<size=41>" + temp.text + "</size>";
+                    text = "<size=41>" + line.text + "</size>";
                 }
                 talkTextArea.GetComponent<Text>().text = text;
                 lastSelect = currentSelect;
@@ -634,9 +634,9 @@ public class obj_menuUI : MonoBehaviour
 
     public Actions getAction()
     {
-        Text temp = menuTextList[currentSelect].GetComponent<Text>();
+        Text optionText = menuTextList[currentSelect].GetComponent<Text>();
         // Disabled entries, highlighted or not, yield a "none" action rather than the menu's.
-        if (temp.color == UnityEngine.Color.gray || temp.color == UnityEngine.Color.cyan)
+        if (optionText.color == UnityEngine.Color.gray || optionText.color == UnityEngine.Color.cyan)
         {
             return new Actions
             {
@@ -658,9 +658,9 @@ public class obj_menuUI : MonoBehaviour
 
     private void cleaningMenuText()
     {
-        foreach (GameObject temp in menuTextList)
+        foreach (GameObject menuText in menuTextList)
         {
-            Destroy(temp);
+            Destroy(menuText);
         }
         menuTextList.Clear();
     }
@@ -668,10 +668,10 @@ public class obj_menuUI : MonoBehaviour
     private GameObject CreateText(string name, float x, float y, string text_to_print, UnityEngine.Color text_color,
                                   float sizeW = 320f, float sizeH = 85f, int fontSizeIs = 56, bool removable = true, bool clickable = true)
     {
-        GameObject textt = new GameObject(name);
+        GameObject textObject = new GameObject(name);
         // Parented to the canvas, not this panel, so options do not move with the panel transform.
-        textt.transform.SetParent(canvas.transform);
-        RectTransform rect = textt.AddComponent<RectTransform>();
+        textObject.transform.SetParent(canvas.transform);
+        RectTransform rect = textObject.AddComponent<RectTransform>();
 
         rect.anchoredPosition = new Vector2(x, y);
         rect.sizeDelta = new Vector2(sizeW, sizeH);
@@ -679,9 +679,9 @@ public class obj_menuUI : MonoBehaviour
         // same rectangle. Example: 320x85 gives offset (160, -42.5).
         rect.pivot = new Vector2(0f, 1f);
         // Scale 0.01 maps pixel sizes to world units: 320 wide becomes 3.2.
-        textt.transform.localScale = new Vector2(0.01f, 0.01f);
+        textObject.transform.localScale = new Vector2(0.01f, 0.01f);
 
-        var text = textt.AddComponent<Text>();
+        var text = textObject.AddComponent<Text>();
         text.name = name;
         text.text = text_to_print;
         text.fontSize = fontSizeIs;
@@ -691,23 +691,23 @@ public class obj_menuUI : MonoBehaviour
 
         if (clickable)
         {
-            BoxCollider2D gametxt = textt.AddComponent<BoxCollider2D>();
-            gametxt.name = name;
-            gametxt.isTrigger = true;
-            gametxt.tag = "MenuClickBtnObj";
-            gametxt.size = new Vector2(sizeW, sizeH);
+            BoxCollider2D box = textObject.AddComponent<BoxCollider2D>();
+            box.name = name;
+            box.isTrigger = true;
+            box.tag = "MenuClickBtnObj";
+            box.size = new Vector2(sizeW, sizeH);
             // Moves the whole text object to z 1.2.
-            gametxt.transform.localPosition = new Vector3(gametxt.transform.localPosition.x, gametxt.transform.localPosition.y, 1.2f);
-            gametxt.offset = new Vector2(sizeW * 0.5f, sizeH * -0.5f);
+            box.transform.localPosition = new Vector3(box.transform.localPosition.x, box.transform.localPosition.y, 1.2f);
+            box.offset = new Vector2(sizeW * 0.5f, sizeH * -0.5f);
         }
 
         // Only removable texts are destroyed by cleaningMenuText.
         if (removable)
         {
-            menuTextList.Add(textt);
+            menuTextList.Add(textObject);
         }
 
-        return textt;
+        return textObject;
     }
 
     private string getStatusText()
