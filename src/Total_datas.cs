@@ -27,9 +27,6 @@ public class SaveBinder : System.Runtime.Serialization.SerializationBinder
 public class Actions
 {
     public string actName;
-    /// <summary>
-    /// The comment names the expected values as setvalue or plus.
-    /// </summary>
     public string option;//setvalue/plus
     public int step;
 }
@@ -71,9 +68,6 @@ public class Alltalks
 public class Talks
 {
     public List<Talking> talkList;
-    /// <summary>
-    /// The comment says this conversation has already been read; setAlreadyTalk sets it.
-    /// </summary>
     public bool alreay;//this conversation already read.
     public int replyFrom;
     public string talk;

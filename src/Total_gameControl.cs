@@ -493,7 +493,7 @@ public class Total_gameControl : MonoBehaviour
 
                         if (currentGirl.noLimbs)
                         {
-                            nameis = "f1girl_" + currentGirl.id + "_" + 4 + "_" + 1; ;
+                            nameis = "f1girl_" + currentGirl.id + "_4_1";
                         }
                     }
                     if (currentGirl.crazy <= 1)

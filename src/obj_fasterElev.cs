@@ -16,7 +16,7 @@ public class obj_fasterElev : MonoBehaviour {
     public int target;
     private Total_gameControl total_Game;
     private float offsetX = 2.0f,
-        offsetY = -15f;
+        offsetY = onF2;
     private float upT_next = 0.25f,
         downT_start = 0.44f,
         downT_next = 0.59f;

@@ -18,8 +18,8 @@ public class obj_menuUI : MonoBehaviour
     public Transform pointMark;
     public GameObject talkPic;
     public Canvas canvas;
-    public UnityEngine.Font useFont;
-    public UnityEngine.Font cnFont;
+    public Font useFont;
+    public Font cnFont;
     public Font jpFont;
     public Image talkBG;
     public obj_menuFace facePic;
@@ -40,8 +40,8 @@ public class obj_menuUI : MonoBehaviour
 
     private float size_h = 3.2f;
     private float size_w = 4f;
-    private float size_offsetX = -0f;
-    private float size_offsetY = -0f;
+    private float size_offsetX = 0f;
+    private float size_offsetY = 0f;
     private float size_th = 0.8f;
     private int fontSize = 56;
     private float currentPic;
@@ -56,7 +56,7 @@ public class obj_menuUI : MonoBehaviour
 
     private void Start()
     {
-        transformon = base.transform;
+        transformon = transform;
         // total_Game is looked up only outside the logo scene; getStatusText fetches it lazily if
         // it is still null.
         if (!isForLogo)
@@ -263,13 +263,13 @@ public class obj_menuUI : MonoBehaviour
         // Each option sits size_th below the previous one's local position, so the three rows
         // stack downward from the top edge. Example at y 0: 3.15, 2.25, 1.35.
         GameObject game = CreateText("menu01", currentPosition.x - mh, currentPosition.y + size_h - size_th + 0.35f,
-                                currentMenu.content[0].name, UnityEngine.Color.red, 360, 85, 56, true, true);
+                                currentMenu.content[0].name, UnityEngine.Color.red, 360, 85, fontSize, true, true);
 
         GameObject game2 = CreateText("menu02", currentPosition.x - mh, game.transform.localPosition.y - size_th,
-                          currentMenu.content[1].name, UnityEngine.Color.black, 360, 85, 56, true, true);
+                          currentMenu.content[1].name, UnityEngine.Color.black, 360, 85, fontSize, true, true);
 
-        GameObject game3 = CreateText("menu03", currentPosition.x - mh, game2.transform.localPosition.y - size_th,
-                          currentMenu.content[2].name, UnityEngine.Color.black, 360, 85, 56, true, true);
+        CreateText("menu03", currentPosition.x - mh, game2.transform.localPosition.y - size_th,
+                          currentMenu.content[2].name, UnityEngine.Color.black, 360, 85, fontSize, true, true);
 
         currentSelect = 0;
         totalSelection = 3;
@@ -287,13 +287,13 @@ public class obj_menuUI : MonoBehaviour
 
         // Same layout as setTopMenu but narrower (320 vs 360 wide, shifted 1.3 instead of 1.9).
         GameObject game = CreateText("menu01", currentPosition.x - mh, currentPosition.y + size_h - size_th + 0.35f,
-                                currentMenu.content[0].name, UnityEngine.Color.red, 320, 85, 56, true, true);
+                                currentMenu.content[0].name, UnityEngine.Color.red, 320, 85, fontSize, true, true);
 
         GameObject game2 = CreateText("menu02", currentPosition.x - mh, game.transform.localPosition.y - size_th,
-                          currentMenu.content[1].name, UnityEngine.Color.black, 320, 85, 56, true, true);
+                          currentMenu.content[1].name, UnityEngine.Color.black, 320, 85, fontSize, true, true);
 
-        GameObject game3 = CreateText("menu03", currentPosition.x - mh, game2.transform.localPosition.y - size_th,
-                          currentMenu.content[2].name, UnityEngine.Color.black, 320, 85, 56, true, true);
+        CreateText("menu03", currentPosition.x - mh, game2.transform.localPosition.y - size_th,
+                          currentMenu.content[2].name, UnityEngine.Color.black, 320, 85, fontSize, true, true);
 
         currentSelect = 0;
         totalSelection = 3;
@@ -407,29 +407,29 @@ public class obj_menuUI : MonoBehaviour
         // content[0..8] while the object names follow a row-major numbering; mouseSelectChange
         // matches on those names.
         GameObject game2 = CreateText("menu00", currentPosition.x + size_offsetX - 1.3f, currentPosition.y + size_h - size_th + 0.35f,
-                                currentMenu.content[0].name, color02, 320, 85, 56, true, true);
+                                currentMenu.content[0].name, color02, 320, 85, fontSize, true, true);
 
         GameObject game5 = CreateText("menu03", currentPosition.x + size_offsetX - 1.3f, game2.transform.localPosition.y - size_th,
-                          currentMenu.content[1].name, color06, 320, 85, 56, true, true);
+                          currentMenu.content[1].name, color06, 320, 85, fontSize, true, true);
 
-        GameObject game8 = CreateText("menu06", currentPosition.x + size_offsetX - 1.3f, game5.transform.localPosition.y - size_th,
-                          currentMenu.content[2].name, color03, 320, 85, 56, true, true);
+        CreateText("menu06", currentPosition.x + size_offsetX - 1.3f, game5.transform.localPosition.y - size_th,
+                          currentMenu.content[2].name, color03, 320, 85, fontSize, true, true);
 
         GameObject game = CreateText("menu01", currentPosition.x - 1.3f, currentPosition.y + size_h - size_th + 0.35f,
-                                currentMenu.content[3].name, color04, 320, 85, 56, true, true);
+                                currentMenu.content[3].name, color04, 320, 85, fontSize, true, true);
         GameObject game3 = CreateText("menu04", currentPosition.x - 1.3f, game.transform.localPosition.y - size_th,
-                          currentMenu.content[4].name, color01, 320, 85, 56, true, true);
-        GameObject game6 = CreateText("menu07", currentPosition.x - 1.3f, game3.transform.localPosition.y - size_th,
-                          currentMenu.content[5].name, color01, 320, 85, 56, true, true);
+                          currentMenu.content[4].name, color01, 320, 85, fontSize, true, true);
+        CreateText("menu07", currentPosition.x - 1.3f, game3.transform.localPosition.y - size_th,
+                          currentMenu.content[5].name, color01, 320, 85, fontSize, true, true);
 
         // Right column mirrors the left column around currentPosition: minus size_offsetX is +3.
         GameObject game7 = CreateText("menu02", currentPosition.x - 1.3f - size_offsetX, currentPosition.y + size_h - size_th + 0.35f,
-                          currentMenu.content[6].name, color06, 320, 85, 56, true, true);
+                          currentMenu.content[6].name, color06, 320, 85, fontSize, true, true);
         GameObject game4 = CreateText("menu05", currentPosition.x - 1.3f - size_offsetX, game7.transform.localPosition.y - size_th,
-                          currentMenu.content[7].name, color05, 320, 85, 56, true, true);
+                          currentMenu.content[7].name, color05, 320, 85, fontSize, true, true);
         // The last slot is never disabled and starts selected (currentSelect 8 below).
-        GameObject game9 = CreateText("menu08", currentPosition.x - size_offsetX - 1.3f, game4.transform.localPosition.y - size_th,
-                          currentMenu.content[8].name, UnityEngine.Color.red, 320, 85, 56, true, true);
+        CreateText("menu08", currentPosition.x - size_offsetX - 1.3f, game4.transform.localPosition.y - size_th,
+                          currentMenu.content[8].name, UnityEngine.Color.red, 320, 85, fontSize, true, true);
 
         currentSelect = 8;
         totalSelection = 9;
@@ -465,8 +465,8 @@ public class obj_menuUI : MonoBehaviour
     {
         size_w = 12f;
         size_h = 4.6f;
-        size_offsetX = -0f;
-        size_offsetY = -0f;
+        size_offsetX = 0f;
+        size_offsetY = 0f;
         size_th = 0f;
         currentSelect = 0;
         totalSelection = 1;
@@ -484,8 +484,8 @@ public class obj_menuUI : MonoBehaviour
         slider02.setPositionOnFace(currentPosition.x - 1.15f, currentPosition.y + 2.24f, currentGirl.happy);
         slider03.setPositionOnFace(currentPosition.x - 1.15f, currentPosition.y + 1.62f, currentGirl.crazy);
 
-        GameObject game = CreateText("menu01", currentPosition.x + 3.22f, currentPosition.y + 1f,
-                          currentMenu.content[0].name, UnityEngine.Color.red, 320, 85, 56, true, true);
+        CreateText("menu01", currentPosition.x + 3.22f, currentPosition.y + 1f,
+                          currentMenu.content[0].name, UnityEngine.Color.red, 320, 85, fontSize, true, true);
 
         talkTextArea.GetComponent<Text>().text = getStatusText();
         setPointMarkPosition();
@@ -496,7 +496,7 @@ public class obj_menuUI : MonoBehaviour
         size_w = 8.6f;
         size_h = 3.2f;
         size_offsetX = -3.5f;
-        size_offsetY = -0f;
+        size_offsetY = 0f;
         size_th = 0.8f;
         currentSelect = 0;
         totalSelection = 3;
@@ -510,13 +510,13 @@ public class obj_menuUI : MonoBehaviour
 
         // size_offsetX / 6 is about -0.58, so the column sits at x - 1.88.
         GameObject game = CreateText("menu01", currentPosition.x + size_offsetX / 6f - 1.3f, currentPosition.y + size_h - size_th + 0.35f,
-                                currentMenu.content[0].name, UnityEngine.Color.red, 320, 85, 56, true, true);
+                                currentMenu.content[0].name, UnityEngine.Color.red, 320, 85, fontSize, true, true);
 
         GameObject game2 = CreateText("menu02", currentPosition.x + size_offsetX / 6f - 1.3f, game.transform.localPosition.y - size_th,
-                          currentMenu.content[1].name, color, 320, 85, 56, true, true);
+                          currentMenu.content[1].name, color, 320, 85, fontSize, true, true);
 
-        GameObject game3 = CreateText("menu03", currentPosition.x + size_offsetX / 6f - 1.3f, game2.transform.localPosition.y - size_th,
-                          currentMenu.content[2].name, UnityEngine.Color.black, 320, 85, 56, true, true);
+        CreateText("menu03", currentPosition.x + size_offsetX / 6f - 1.3f, game2.transform.localPosition.y - size_th,
+                          currentMenu.content[2].name, UnityEngine.Color.black, 320, 85, fontSize, true, true);
 
         talkTitle.transform.localPosition = new Vector2(currentPosition.x - 7.3f, currentPosition.y + 3f);
         talkTextArea.GetComponent<RectTransform>().sizeDelta = new Vector2(560, 210);
@@ -591,8 +591,7 @@ public class obj_menuUI : MonoBehaviour
                 // pic is scaled into normalized animation time: pic 40 gives 0.2.
                 currentPic = getNolimbPic(0.005f * line.pic);
                 // line.id indexes talkClips, so it must be 0 to 6.
-                string name = talkClips[line.id];
-                talkAnimator.Play(name, 0, currentPic);
+                talkAnimator.Play(talkClips[line.id], 0, currentPic);
                 talkTitle.GetComponent<Text>().text = line.name;
                 // Over 30 bytes the text is shrunk with a rich-text size tag; the stored Talking
                 // keeps its plain text.

@@ -21,7 +21,7 @@ public class obj_outWindow : MonoBehaviour
         total_Game = GameObject.FindGameObjectWithTag("totalControl").GetComponent<Total_gameControl>();
         animator = GetComponent<Animator>();
         animator.speed = 0f;
-        this.girlInSpace = new Girl();
+        girlInSpace = new Girl();
         emptyCell_close();
     }
 
@@ -33,7 +33,7 @@ public class obj_outWindow : MonoBehaviour
         animator.Play("spacestandard", 0, 0f);
         animator.speed = 0f;
         isplaying = false;
-        this.girlInSpace = new Girl();
+        girlInSpace = new Girl();
         total_Game.currentGirl = new Girl();
     }
 
@@ -60,7 +60,7 @@ public class obj_outWindow : MonoBehaviour
     {
         talkMenu.gameObject.tag = "menu_obj";
         total_Game.currentGirl = g;
-        this.girlInSpace = g;
+        girlInSpace = g;
         girlInSpace.actProcess = 5;
         anName = "space_3";
 
@@ -90,7 +90,7 @@ public class obj_outWindow : MonoBehaviour
         // clip freezes when off screen.
         if (girlInSpace.id != 0)
         {
-            if (this.isplaying)
+            if (isplaying)
             {
                 animator.speed = 1f;
             }
@@ -101,7 +101,7 @@ public class obj_outWindow : MonoBehaviour
     {
         if (girlInSpace.id != 0)
         {
-            if (this.isplaying)
+            if (isplaying)
             {
                 animator.speed = 0f;
             }

@@ -93,9 +93,7 @@ public class obj_tools : MonoBehaviour
         currentStep++;
         if (currentStep < totalSteps)
         {
-            float epos = an_stepList[currentStep];
-            float readys = whichAnime(epos);
-            animator.Play(currentAction, 0, readys);
+            animator.Play(currentAction, 0, whichAnime(an_stepList[currentStep]));
             animator.speed = 1;
         }
         else
@@ -175,7 +173,7 @@ public class obj_tools : MonoBehaviour
         emptyCell_close();
         // The captive goes to the window object still marked live; only the reference here is
         // reset.
-        girlInTool = new Girl(); ;
+        girlInTool = new Girl();
     }
     void outSpaceWater()
     {
@@ -227,8 +225,7 @@ public class obj_tools : MonoBehaviour
     void putGirlin()
     {
         audioManager.playEffect(1, 7, false);
-        float readys = whichAnime(0);
-        animator.Play(currentAction, 0, readys);
+        animator.Play(currentAction, 0, whichAnime(0));
         animator.speed = 1;
     }
 
@@ -263,8 +260,7 @@ public class obj_tools : MonoBehaviour
     float whichAnime(float p)
     {
         // Splits on '_' and checks only the first piece against limbActionsList.
-        string[] a = currentAction.Split('_');
-        if (limbActionsList.Contains(a[0]))
+        if (limbActionsList.Contains(currentAction.Split('_')[0]))
         {
             return p;
         }
