@@ -63,7 +63,7 @@ namespace UnityEngine
         // No blend trees: the parameter has nothing to drive.
         public void SetFloat(string name, float value) { }
 
-        // Player loop step (7).
+        // Once a frame, from the player loop.
         internal void Advance()
         {
             if (speed == 0f || stateName == null || !clips.TryGetValue(stateName, out AnimationClip clip)) return;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public static partial class Input
+    public static class Input
     {
         private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         private static readonly HashSet<string> heldNow = new HashSet<string>();

@@ -53,7 +53,7 @@ namespace UnityEngine
             frame++;
             Time.time = (float)(frame * (double)FrameTime);
 
-            // (1) Awake, in add order; scripts added by an Awake are woken in the same pass.
+            // Awake, in add order; scripts added by an Awake are woken in the same pass.
             for (int i = 0; i < allComponents.Count; i++)
             {
                 if (allComponents[i] is MonoBehaviour mb && !mb.awoken && !mb.IsDestroyed && mb.gameObject.activeInHierarchy)
@@ -62,7 +62,7 @@ namespace UnityEngine
                     Call(mb, "Awake");
                 }
             }
-            // (2) Start.
+            // Start.
             for (int i = 0; i < allComponents.Count; i++)
             {
                 if (allComponents[i] is MonoBehaviour mb && mb.awoken && !mb.started && mb.enabled
@@ -72,7 +72,7 @@ namespace UnityEngine
                     if (Call(mb, "Start") is IEnumerator routine) StartCoroutine(mb, routine);
                 }
             }
-            // (3)-(8)
+            // Then each frame: fixed update, physics, update, coroutines, animators, late update.
             CallEach("FixedUpdate");
             Physics2D.Step();
             CallEach("Update");
@@ -83,7 +83,7 @@ namespace UnityEngine
             CallEach("LateUpdate");
             SpriteRenderer.SendVisibility();
 
-            // (9) Destroyed objects leave; input edges roll over.
+            // Destroyed objects leave; input edges roll over.
             liveObjects.RemoveAll(go =>
             {
                 if (!go.destroyed) return false;
