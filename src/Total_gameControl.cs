@@ -416,12 +416,12 @@ public class Total_gameControl : MonoBehaviour
         {
             if (currentGirl.inAction && currentGirl.toolId == tools.toolid)//只需要提差多少进度+
             {
-                string[] sufix = tools.currentAc.actionName.Split('_');
-                if (sufix.Length > 1)
+                string[] parts = tools.currentAc.actionName.Split('_');
+                if (parts.Length > 1)
                 {
                     if (currentGirl.toolId == 5 || currentGirl.toolId == 6)//器材
                     {
-                        if (sufix[0] == "repair" || sufix[0] == "ruin")
+                        if (parts[0] == "repair" || parts[0] == "ruin")
                         {
                             if (currentGirl.health <= 0) statusis = statusis + "3";
                             if (currentGirl.crazy <= 0) statusis = statusis + "4";
@@ -714,9 +714,9 @@ public class Total_gameControl : MonoBehaviour
         keyCheck.currentObjType = Total_keysCheck.ObjTypes.Action;
         menu.setStatusInfo(textDatas.getMenuIs("status"), currentGirl, alien.activeObj.hasLocation);
     }
-    IEnumerator showTalkLater(string talking, Actions att, float delay = 0.3f)
+    IEnumerator showTalkLater(string talking, Actions act, float delay = 0.3f)
     {
-        readyAct = att;
+        readyAct = act;
         yield return new WaitForSeconds(delay);
         keyCheck.currentObjType = Total_keysCheck.ObjTypes.Talk;
         menu.setTalkInfo(textDatas.getTalkIs(talking), alien.activeObj.hasLocation);

@@ -21,11 +21,11 @@ public class obj_elevator : MonoBehaviour {
         animator.Play ("obj_elevatorAct", 0, 0);
         transformon = transform;
     }
-    public void whereToGo (string tm) {
+    public void whereToGo (string floors) {
         // Expects a string like "1_3": the digits at index 0 and 2 are the start and target
         // floors, so each floor must be a single digit.
-        int lasts = int.Parse (tm[0].ToString ());
-        int newis = int.Parse (tm[2].ToString ());
+        int lasts = int.Parse (floors[0].ToString ());
+        int newis = int.Parse (floors[2].ToString ());
         setTargets (lasts, newis);
     }
     void showInend () {

@@ -116,8 +116,8 @@ public class obj_fasterElev : MonoBehaviour {
         total_Game.keyCheck.currentObjType = Total_keysCheck.ObjTypes.Move;
         transformon.localPosition = new Vector2 (5000f, 5000f);
     }
-    IEnumerator<WaitForSeconds> moveToNewPosition (float trs) {
-        yield return new WaitForSeconds (trs);
+    IEnumerator<WaitForSeconds> moveToNewPosition (float delay) {
+        yield return new WaitForSeconds (delay);
         transformon.localPosition = new Vector2 (transformon.localPosition.x, offsetY);
         if (target == 2) {
             animator.Play ("obj_faster", 0, upT_next);
