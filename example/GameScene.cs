@@ -395,21 +395,21 @@ public class GameScene
     /// <summary>Runs one typed command; false when it is not a command.</summary>
     public bool Command(string line)
     {
-        string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (w.Length == 0) return true;
-        float seconds = w.Length > 1 && float.TryParse(w[w.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float s) ? s : 0.02f;
-        switch (w[0])
+        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        float seconds = words.Length > 1 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out float s) ? s : 0.02f;
+        switch (words[0])
         {
             case "left":
             case "right":
-                Input.SetAxis("Horizontal", w[0] == "left" ? -1 : 1);
+                Input.SetAxis("Horizontal", words[0] == "left" ? -1 : 1);
                 PlayerLoop.Run(seconds);
                 Input.SetAxis("Horizontal", 0);
                 PlayerLoop.RunFrame();
                 return true;
             case "up":
             case "down":
-                Input.SetAxis("Vertical", w[0] == "up" ? 1 : -1);
+                Input.SetAxis("Vertical", words[0] == "up" ? 1 : -1);
                 PlayerLoop.RunFrame();
                 Input.SetAxis("Vertical", 0);
                 PlayerLoop.Run(Settle);
@@ -422,20 +422,20 @@ public class GameScene
             case "hover":
             case "click":
             case "rclick":
-                if (w[0] != "rclick")
+                if (words[0] != "rclick")
                 {
-                    BoxCollider2D box = PlayerLoop.objects.Where(o => o.name == (w.Length > 1 ? w[1] : "") && o.activeInHierarchy)
+                    BoxCollider2D box = PlayerLoop.objects.Where(o => o.name == (words.Length > 1 ? words[1] : "") && o.activeInHierarchy)
                         .Select(o => o.GetComponent<BoxCollider2D>()).LastOrDefault(b => b != null);
                     if (box == null) return false;
                     Vector3 scale = box.transform.lossyScale;
                     Input.mousePosition = Camera.main.WorldToScreenPoint((Vector3)box.transform.position + new Vector3(box.offset.x * scale.x, box.offset.y * scale.y, 0));
-                    if (w[0] == "hover")
+                    if (words[0] == "hover")
                     {
                         PlayerLoop.Run(Settle);
                         return true;
                     }
                 }
-                int button = w[0] == "click" ? 0 : 1;
+                int button = words[0] == "click" ? 0 : 1;
                 Input.SetMouseButton(button, true);
                 PlayerLoop.Run(seconds);
                 Input.SetMouseButton(button, false);

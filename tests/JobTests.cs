@@ -20,9 +20,9 @@ public class JobTests
         Assert.True(p.control.inTub);
         p.Do("wait 5");
         Assert.False(p.control.inTub);
-        Assert.Equal((Vector3)p.control.startTub.startLocation, p.s.alien.transform.localPosition);
+        Assert.Equal((Vector3)p.control.startTub.startLocation, p.scene.alien.transform.localPosition);
         Assert.Equal(Mode.Move, p.mode);
-        Assert.True(p.s.alien.canMove);
+        Assert.True(p.scene.alien.canMove);
         Assert.True(p.control.delayShows.activeSelf);
         Assert.Empty(UnityEngine.Debug.exceptions);
     }
@@ -31,16 +31,16 @@ public class JobTests
     public void WalkingMovesAlienCameraBackdropAndShadow()
     {
         p.Wake().Do("right 1", "wait 0.1");
-        float x = p.s.alien.transform.position.x;
+        float x = p.scene.alien.transform.position.x;
         Assert.True(x > 1);
         Assert.Equal(x, Camera.main.transform.position.x, 2);
-        Assert.Equal(x, p.s.spacebg.transform.position.x, 2);
+        Assert.Equal(x, p.scene.spacebg.transform.position.x, 2);
         Assert.True(p.control.shadow.position.x > 0);
         p.Do("click leftMouse 1");
-        Assert.True(p.s.alien.transform.position.x < x - 1);
-        x = p.s.alien.transform.position.x;
+        Assert.True(p.scene.alien.transform.position.x < x - 1);
+        x = p.scene.alien.transform.position.x;
         p.Do("click rightMouse 1.5");
-        Assert.True(p.s.alien.transform.position.x > x);
+        Assert.True(p.scene.alien.transform.position.x > x);
     }
 
     [Fact]
@@ -64,12 +64,12 @@ public class JobTests
         Assert.Equal(Mode.Info, p.mode);
         Assert.Contains("ゲームの操作説明", p.Screen);
         p.Do("click enMouse");
-        Assert.Equal(2, p.s.datas.lang);
+        Assert.Equal(2, p.scene.datas.lang);
         Assert.Contains("Game Instructions", p.Screen);
-        Assert.Equal("cnFont", p.s.menu.useFont.name);
-        Assert.Equal("Mika", p.s.datas.getGirlIs(1).name);
+        Assert.Equal("cnFont", p.scene.menu.useFont.name);
+        Assert.Equal("Mika", p.scene.datas.getGirlIs(1).name);
         p.Do("click jpMouse");
-        Assert.Equal("jpFont", p.s.menu.useFont.name);
+        Assert.Equal("jpFont", p.scene.menu.useFont.name);
         p.Do("click closeMouse", "wait 2");
         Assert.Equal(Mode.Move, p.mode);
         p.Do("click infoMouse", "wait 1", "click cnMouse", "cancel", "wait 2");
@@ -81,19 +81,19 @@ public class JobTests
     public void UsingAnObjectOpensItsMenu()
     {
         p.Wake().Do("confirm");
-        Assert.Equal("lip", p.s.alien.animator.stateName);
+        Assert.Equal("lip", p.scene.alien.animator.stateName);
         p.Do("wait 1");
         Assert.Equal(Mode.Move, p.mode);
         p.WalkTo("controlPanel").Do("confirm");
         Assert.Equal(Mode.Action, p.mode);
-        Assert.Equal("topmenu", p.s.menu.currentMenu.menu);
+        Assert.Equal("topmenu", p.scene.menu.currentMenu.menu);
         p.Do("up");
-        Assert.Equal(1, p.s.menu.currentSelect);
+        Assert.Equal(1, p.scene.menu.currentSelect);
         p.Do("hover menu03");
-        Assert.Equal(2, p.s.menu.currentSelect);
+        Assert.Equal(2, p.scene.menu.currentSelect);
         Assert.Contains("menu03 [red]", p.Screen);
         p.Do("click leftMouse");
-        Assert.Equal("topmenu", p.s.menu.currentMenu.menu);
+        Assert.Equal("topmenu", p.scene.menu.currentMenu.menu);
         p.Do("cancel", "wait 1");
         Assert.Equal(Mode.Move, p.mode);
         Assert.DoesNotContain("menu01", p.Screen);
@@ -104,16 +104,16 @@ public class JobTests
     {
         p.Wake().WalkTo("window").Do("confirm");
         Assert.Equal(Mode.Talk, p.mode);
-        Talks talk = p.s.menu.currentTalk;
+        Talks talk = p.scene.menu.currentTalk;
         Assert.Equal("window3flook_0", talk.talk);
-        Assert.Equal(2, p.s.menu.totalSelection);
+        Assert.Equal(2, p.scene.menu.totalSelection);
         p.Do("confirm");
-        Assert.Equal(1, p.s.menu.currentSelect);
+        Assert.Equal(1, p.scene.menu.currentSelect);
         p.Do("confirm", "wait 1");
         Assert.Equal(Mode.Move, p.mode);
         Assert.True(talk.alreay);
         p.WalkTo("controlPanel").WalkTo("window").Do("confirm");
-        Assert.Equal(2, p.s.menu.currentSelect);
+        Assert.Equal(2, p.scene.menu.currentSelect);
         Assert.Contains(talk.talkList[2].text, p.Screen);
         p.Do("cancel", "wait 1");
         Assert.Equal(Mode.Move, p.mode);
@@ -123,10 +123,10 @@ public class JobTests
     public void MouseAreasWorkOverTheShipsTriggersAndTheAlien()
     {
         p.Wake().Do("click leftMouse 1");
-        Assert.True(p.s.alien.transform.position.x < -2);
+        Assert.True(p.scene.alien.transform.position.x < -2);
         p.WalkTo("controlPanel").Do("click clickMouse");
         Assert.Equal(Mode.Action, p.mode);
-        Assert.Equal("topmenu", p.s.menu.currentMenu.menu);
+        Assert.Equal("topmenu", p.scene.menu.currentMenu.menu);
     }
 
     [Fact]
@@ -136,23 +136,23 @@ public class JobTests
         for (int floor = 3; floor >= 1; floor--)
         {
             p.Do("left 5");
-            Assert.InRange(p.s.alien.transform.position.x, -9f, -7f);
+            Assert.InRange(p.scene.alien.transform.position.x, -9f, -7f);
             p.Do("right 5");
-            Assert.InRange(p.s.alien.transform.position.x, 25f, 27f);
+            Assert.InRange(p.scene.alien.transform.position.x, 25f, 27f);
             if (floor > 1) p.Ride(floor, floor - 1);
         }
-        Assert.Equal(-32f, p.s.alien.transform.position.y, 2);
+        Assert.Equal(-32f, p.scene.alien.transform.position.y, 2);
     }
 
     [Fact]
     public void TheCaptiveOutsideWaitsWhileTheWindowIsOutOfView()
     {
         p.Wake().Catch(3).WalkTo("tool3menu");
-        p.s.outWindow.setGirlIntoSpace(p.Girl(3));
+        p.scene.outWindow.setGirlIntoSpace(p.Girl(3));
         p.Ride(3, 2).Do("wait 10").Ride(2, 3).WalkTo("outWindowMenu").Do("confirm");
-        Assert.Equal("space_3", p.s.outWindow.GetComponent<Animator>().stateName);
+        Assert.Equal("space_3", p.scene.outWindow.GetComponent<Animator>().stateName);
         Assert.Equal(Mode.Talk, p.mode);
-        Assert.StartsWith("endgirlinspace", p.s.menu.currentTalk.talk);
+        Assert.StartsWith("endgirlinspace", p.scene.menu.currentTalk.talk);
     }
 
     [Fact]
@@ -162,7 +162,7 @@ public class JobTests
         foreach (var (from, to, y) in new[] { (3, 2, -17f), (2, 1, -32f), (1, 3, -2f), (3, 1, -32f), (1, 2, -17f), (2, 3, -2f) })
         {
             p.Ride(from, to);
-            Assert.Equal(y, p.s.alien.transform.position.y, 2);
+            Assert.Equal(y, p.scene.alien.transform.position.y, 2);
             Assert.Equal(Mode.Move, p.mode);
         }
     }
@@ -171,17 +171,17 @@ public class JobTests
     public void FastLiftGoesDownAndUp()
     {
         p.Wake().Ride(3, 2).Pick("fast2", 0).Do("wait 4");
-        Assert.Equal(-32.02f, p.s.alien.transform.position.y, 2);
+        Assert.Equal(-32.02f, p.scene.alien.transform.position.y, 2);
         Assert.Equal(Mode.Move, p.mode);
         p.Pick("fast1", 0).Do("wait 4");
-        Assert.Equal(-17.02f, p.s.alien.transform.position.y, 2);
+        Assert.Equal(-17.02f, p.scene.alien.transform.position.y, 2);
     }
 
     [Fact]
     public void CatchPutsTheGirlInHerCell()
     {
         p.Wake().Pick("controlPanel", 0).Do("confirm", "confirm");
-        Assert.Equal(3, p.s.menu.currentGirl.id);
+        Assert.Equal(3, p.scene.menu.currentGirl.id);
         p.Do("confirm", "click menu02", "wait 3");
         Assert.Equal(Mode.Anim, p.mode);
         Assert.Equal("catch_1", p.control.currentMovie.name);
@@ -204,12 +204,12 @@ public class JobTests
     {
         p.Wake().Catch(2).Ride(3, 2).Tool(2, 0, "tool2").Pick("cell2menu", 1);
         Girl g = p.Girl(2);
-        Assert.Equal("status", p.s.menu.currentMenu.menu);
+        Assert.Equal("status", p.scene.menu.currentMenu.menu);
         string screen = p.Screen;
         Assert.Contains(g.name + " 年齢: " + g.age, screen);
-        Assert.Contains(p.s.datas.getStatus(2), screen);
+        Assert.Contains(p.scene.datas.getStatus(2), screen);
         p.Do("confirm", "wait 1");
-        Assert.Equal("girlmenu", p.s.menu.currentMenu.menu);
+        Assert.Equal("girlmenu", p.scene.menu.currentMenu.menu);
     }
 
     [Fact]
@@ -217,11 +217,11 @@ public class JobTests
     {
         p.Wake().Catch(1).Catch(3).Ride(3, 2).Tool(1, 0, "tool2");
         p.Talk("cell1menu", 6);
-        Assert.True(p.s.datas.getTalkIs("f1girl_1_2_0").alreay);
+        Assert.True(p.scene.datas.getTalkIs("f1girl_1_2_0").alreay);
         p.Devoted(3);
         Assert.Equal(5, p.Girl(3).actProcess);
-        Assert.True(p.s.datas.getTalkIs("f1girl_3_4_0").alreay);
-        Assert.Equal(1, p.s.spacebg.currentSpace);
+        Assert.True(p.scene.datas.getTalkIs("f1girl_3_4_0").alreay);
+        Assert.Equal(1, p.scene.spacebg.currentSpace);
     }
 
     [Fact]
@@ -229,9 +229,9 @@ public class JobTests
     {
         p.Wake().Catch(1).Catch(2).Ride(3, 2).Pick("cell1menu", 0).Do("wait 5");
         Assert.Null(p.control.cells[1].girlInCell.name);
-        Assert.Same(p.Girl(1), p.s.tool2.girlInTool);
+        Assert.Same(p.Girl(1), p.scene.tool2.girlInTool);
         p.Pick("cell2menu", 0);
-        Assert.Equal("canttools", p.s.menu.currentTalk.talk);
+        Assert.Equal("canttools", p.scene.menu.currentTalk.talk);
         p.Do("confirm", "wait 1", "cancel", "wait 1");
         p.Pick("tool2girl", 1).Do("wait 3").Pick("tool2girl", 1).Do("wait 4");
         Girl g = p.Girl(1);
@@ -265,18 +265,18 @@ public class JobTests
         Assert.False(p.Girl(2).live);
         Assert.Equal(0, p.control.cells[2].girlInCell.id);
         p.Talk("eatMenu");
-        Assert.True(p.s.datas.getTalkIs("eatenlook").alreay);
+        Assert.True(p.scene.datas.getTalkIs("eatenlook").alreay);
         p.Ride(1, 2).Pick("cell3menu", 7).Do("wait 5");
-        Assert.Equal(1, p.s.spacebg.currentSpace);
+        Assert.Equal(1, p.scene.spacebg.currentSpace);
         p.Ride(2, 3).Pick("tool3girl", 1).Do("wait 3").Pick("tool3girl", 1).Do("wait 3");
-        Assert.Equal("space_3", p.s.outWindow.GetComponent<Animator>().stateName);
+        Assert.Equal("space_3", p.scene.outWindow.GetComponent<Animator>().stateName);
         p.Talk("outWindowMenu");
-        Assert.True(p.s.datas.getTalkIs("endgirlinspace_3_1").alreay);
+        Assert.True(p.scene.datas.getTalkIs("endgirlinspace_3_1").alreay);
         p.Do("wait 6");
         Assert.Same(p.Girl(3), p.control.cells[3].girlInCell);
         Assert.Equal(18, p.control.endSpace);
         p.Talk("window");
-        Assert.True(p.s.datas.getTalkIs("window3flook_1").alreay);
+        Assert.True(p.scene.datas.getTalkIs("window3flook_1").alreay);
         Assert.Empty(UnityEngine.Debug.exceptions);
     }
 
@@ -316,16 +316,16 @@ public class JobTests
     public void ProgressTalkFromTheControlPanel()
     {
         p.Wake().Pick("controlPanel", 1);
-        Assert.Equal("showprocess_1", p.s.menu.currentTalk.talk);
+        Assert.Equal("showprocess_1", p.scene.menu.currentTalk.talk);
         p.Catch(1).Pick("controlPanel", 1);
-        Assert.Equal("showprocess_2", p.s.menu.currentTalk.talk);
+        Assert.Equal("showprocess_2", p.scene.menu.currentTalk.talk);
     }
 
     [Fact]
     public void LookingOutOfTheWindow()
     {
         p.Wake().Talk("window");
-        Assert.True(p.s.datas.getTalkIs("window3flook_0").alreay);
+        Assert.True(p.scene.datas.getTalkIs("window3flook_0").alreay);
         Assert.Equal(Mode.Move, p.mode);
     }
 

@@ -9,21 +9,21 @@ using Xunit;
 /// <summary>Builds the scene as the host does and plays it with typed commands.</summary>
 public class Player
 {
-    public readonly GameScene s;
-    public Total_gameControl control => s.control;
-    public Total_keysCheck.ObjTypes mode => s.keys.currentObjType;
+    public readonly GameScene scene;
+    public Total_gameControl control => scene.control;
+    public Total_keysCheck.ObjTypes mode => scene.keys.currentObjType;
 
     public Player()
     {
         string saves = Path.Combine(Path.GetTempPath(), "ufo-tests");
         if (Directory.Exists(saves)) Directory.Delete(saves, true);
-        s = GameScene.Build(Path.Combine(AppContext.BaseDirectory, "data"), saves);
+        scene = GameScene.Build(Path.Combine(AppContext.BaseDirectory, "data"), saves);
         PlayerLoop.RunFrame();
     }
 
     public Player Do(params string[] commands)
     {
-        foreach (string c in commands) Assert.True(s.Command(c), c);
+        foreach (string c in commands) Assert.True(scene.Command(c), c);
         return this;
     }
 
@@ -35,9 +35,9 @@ public class Player
     public Player WalkTo(string name)
     {
         obj_activeMenu target = Find(name);
-        for (int i = 0; i < 600 && !(s.alien.isOnActiveObj && s.alien.activeObj == target); i++)
+        for (int i = 0; i < 600 && !(scene.alien.isOnActiveObj && scene.alien.activeObj == target); i++)
         {
-            Input.SetAxis("Horizontal", target.transform.position.x > s.alien.transform.position.x ? 1 : -1);
+            Input.SetAxis("Horizontal", target.transform.position.x > scene.alien.transform.position.x ? 1 : -1);
             PlayerLoop.RunFrame();
         }
         Input.SetAxis("Horizontal", 0);
@@ -52,7 +52,7 @@ public class Player
         WalkTo(name).Do("confirm");
         foreach (int o in options)
         {
-            while (s.menu.currentSelect != o) Do("up");
+            while (scene.menu.currentSelect != o) Do("up");
             Do("confirm");
         }
         return this;
@@ -91,5 +91,5 @@ public class Player
         return this;
     }
 
-    public string Screen => s.Screen();
+    public string Screen => scene.Screen();
 }

@@ -46,7 +46,7 @@ public class RuleTests
     {
         Girl g = Captive(4);
         Assert.Equal("f1girl_1_4_0", TalkName(g));
-        p.s.datas.setAlreadyTalk("f1girl_1_4_0");
+        p.scene.datas.setAlreadyTalk("f1girl_1_4_0");
         Assert.Equal("f1girl_1_4_0", TalkName(g));
         Assert.Equal(4, g.actProcess);
         Assert.Equal("f1girl_1_5_0", TalkName(g));
@@ -59,17 +59,17 @@ public class RuleTests
         Girl g = Captive(2, health: 0, crazy: 0, noLimbs: true);
         g.inAction = true;
         g.toolId = 5;
-        p.control.tools.currentAc = p.s.datas.getActionIs("repair_1");
+        p.control.tools.currentAc = p.scene.datas.getActionIs("repair_1");
         p.control.tools.currentStep = 1;
         Assert.Equal("repairtalk1_134", TalkName(g));
-        p.control.tools.currentAc = p.s.datas.getActionIs("limbs_1");
+        p.control.tools.currentAc = p.scene.datas.getActionIs("limbs_1");
         Assert.Equal("limbstalk1_1", TalkName(g));
     }
 
     [Fact]
     public void CompletingAToolSetsProgressAndLimbs()
     {
-        obj_tools tool = p.s.tool2;
+        obj_tools tool = p.scene.tool2;
         Girl Complete(string action, int process, bool noLimbs = false, bool live = true)
         {
             Girl g = Captive(process, noLimbs: noLimbs);
@@ -97,7 +97,7 @@ public class RuleTests
     [Fact]
     public void ToolClipsUseTheSecondHalfForACaptiveWithoutLimbs()
     {
-        obj_tools tool = p.s.tool1;
+        obj_tools tool = p.scene.tool1;
         tool.girlInTool = Captive(2, noLimbs: true);
         foreach (var (action, expected) in new[] { ("repair_1", 0.7f), ("reform_1", 0.2f), ("cutlimb_2", 0.2f) })
         {
@@ -112,9 +112,9 @@ public class RuleTests
     /// <summary>The colours of the girl menu's slots 0 to 8 for a captive.</summary>
     string[] Slots(Girl g)
     {
-        p.s.menu.currentGirl = g;
-        p.s.menu.setMenuInfo(p.s.datas.getMenuIs("girlmenu"), Vector2.zero);
-        return p.s.menu.menuTextList.Select(t => t.GetComponent<Text>().color.ToString()).ToArray();
+        p.scene.menu.currentGirl = g;
+        p.scene.menu.setMenuInfo(p.scene.datas.getMenuIs("girlmenu"), Vector2.zero);
+        return p.scene.menu.menuTextList.Select(t => t.GetComponent<Text>().color.ToString()).ToArray();
     }
 
     [Fact]
@@ -130,10 +130,10 @@ public class RuleTests
         Girl busy = Captive(5);
         busy.inAction = true;
         Assert.Equal(new[] { g, g, g, g, g, g, g, g, "red" }, Slots(busy));
-        p.s.menu.currentSelect = 2;
-        Assert.Equal("none", p.s.menu.getAction().actName);
-        p.s.menu.currentSelect = 8;
-        Assert.Equal("closemenu", p.s.menu.getAction().actName);
+        p.scene.menu.currentSelect = 2;
+        Assert.Equal("none", p.scene.menu.getAction().actName);
+        p.scene.menu.currentSelect = 8;
+        Assert.Equal("closemenu", p.scene.menu.getAction().actName);
     }
 
     [Fact]
@@ -165,7 +165,7 @@ public class RuleTests
     [Fact]
     public void StatusSlidersClampToNine()
     {
-        obj_slider slider = p.s.menu.slider01;
+        obj_slider slider = p.scene.menu.slider01;
         Animator animator = slider.GetComponent<Animator>();
         foreach (var (value, time) in new[] { (12, 0.9f), (-3, 0f), (7, 0.7f) })
         {
@@ -177,7 +177,7 @@ public class RuleTests
     [Fact]
     public void LookUpsTakeTheLastMatchAndTheSavedCaptive()
     {
-        Total_datas datas = p.s.datas;
+        Total_datas datas = p.scene.datas;
         Menus copy = new Menus { menu = "topmenu", content = new List<MenuOptions>() };
         datas.menuslist.Add(copy);
         Assert.Same(copy, datas.getMenuIs("topmenu"));
