@@ -166,13 +166,13 @@ public class Total_gameControl : MonoBehaviour
         alien.canMove = true;
     }
 
-    public void changeCameraTargets(int b)
+    public void changeCameraTargets(int target)
     {
         for (int i = 0; i < cameraTargets.m_Targets.Length; i++)
         {
             cameraTargets.m_Targets[i].weight = 0;
         }
-        cameraTargets.m_Targets[b].weight = 1;
+        cameraTargets.m_Targets[target].weight = 1;
     }
     void showMapStatus()
     {
